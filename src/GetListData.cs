@@ -58,7 +58,7 @@ namespace MetaHopper
             }
             else if (objToSet.GetType().ToString() == "Human.GH_ValueList")
             {
-                var listItems = objToSet.GetPropValue("ListItems") as System.Collections.IList;
+                var listItems = objToSet.GetPropertyValue("ListItems") as System.Collections.IList;
                 keys = listItems.Cast<object>().Select(o => (string)o.GetPropertyValue("Name"));
                 values = listItems.Cast<object>().Select(o => (IGH_Goo)o.GetPropertyValue("Value"));
                 // The selection flags are copied into a list so the index filter below reads them

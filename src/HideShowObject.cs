@@ -126,7 +126,7 @@ namespace MetaHopper
             {
                 new_comp.Params.Input[i].Access = ss.Params.Input[i].Access;
             }
-            return comp;
+            return new_comp;
         }
     }
     /// <summary>

@@ -18,12 +18,12 @@ namespace MetaHopper
         /// Canvas y grows downward, so the top and the height are negated. Bounds (10, 20, 30, 40)
         /// give a plane origin of (10, -20) and a rectangle that spans y from -20 to -60.
         /// </summary>
-        internal static GH_Rectangle BoundsToRect(RectangleF bounds)
+        internal static GH_Rectangle BoundsToRect(this RectangleF bounds)
         {
             return new GH_Rectangle(new Rhino.Geometry.Rectangle3d(new Plane(new Point3d(bounds.Left, -bounds.Top, 0), Vector3d.ZAxis), bounds.Width, -bounds.Height));          
         }
 
-        internal static Point3d PointFToPoint3d(PointF pointf)
+        internal static Point3d PointFToPoint3d(this PointF pointf)
         {
             // Flips y, so (5, 8) becomes (5, -8, 0).
             return new Point3d(pointf.X, -pointf.Y, 0);

@@ -105,6 +105,73 @@ namespace MetaHopper
 		}
 
 		/// <summary>
+		/// The counterpart of GetValue for the same exact types: the object takes the value and
+		/// re-solves. Graph mappers and data dams are left as they are.
+		/// </summary>
+		public static void SetValue(this Grasshopper.Kernel.IGH_DocumentObject o, object value)
+		{
+			var typeName = o.GetType().ToString();
+
+			switch (typeName)
+			{
+				case "Grasshopper.Kernel.Special.GH_Scribble":
+					{
+						(o as GH_Scribble).Text = value.ToString();
+						o.Attributes.ExpireLayout();
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_Panel":
+					{
+						(o as GH_Panel).SetUserText(value.ToString());
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_NumberSlider":
+					{
+						(o as GH_NumberSlider).TrySetSliderValue(Convert.ToDecimal(value));
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_ValueList":
+					{
+						// Selects the item whose name is the value.
+						SetList(o, new List<string>() { value.ToString() });
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_ColourSwatch":
+					{
+						(o as GH_ColourSwatch).SwatchColour = (System.Drawing.Color)value;
+						(o as GH_ColourSwatch).ExpireSolution(true);
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_BooleanToggle":
+					{
+						(o as GH_BooleanToggle).Value = Convert.ToBoolean(value);
+						(o as GH_BooleanToggle).ExpireSolution(true);
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_ButtonObject":
+					{
+						(o as GH_ButtonObject).ButtonDown = Convert.ToBoolean(value);
+						(o as GH_ButtonObject).ExpireSolution(true);
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_MultiDimensionalSlider":
+					{
+						(o as GH_MultiDimensionalSlider).Value = (Point3d)value;
+						(o as GH_MultiDimensionalSlider).ExpireSolution(true);
+						break;
+					}
+				case "Grasshopper.Kernel.Special.GH_GradientControl":
+					{
+						(o as GH_GradientControl).Gradient = GradientFromString(value.ToString());
+						(o as GH_GradientControl).ExpireSolution(true);
+						break;
+					}
+				default:
+					break;
+			}
+		}
+
+		/// <summary>
 		/// Parses the text written by ToGradientString, one "A,R,G,B,position" line per stop.
 		/// </summary>
 		private static GH_Gradient GradientFromString(string gradientString)

@@ -94,8 +94,8 @@ namespace MetaHopper
             // Runs after the font line, so both can apply in one solve. Font "Arial" with Font
             // Size 12 gives Arial at 12.
             if (hasFontSize) panel.Properties.Font = GH_FontServer.NewFont(panel.Properties.Font.FontFamily, (float)fontsize);
-            // Properties.Multiline receives the negation of the input value.
-            if (hasMultiline) panel.Properties.Multiline = !multiline;
+            // True makes the panel multi-line.
+            if (hasMultiline) panel.Properties.Multiline = multiline;
             // The input is shifted by one before the cast: 0 (Left) becomes 1, 1 (Center) becomes
             // 2, and 2 (Right) becomes 3 in GH_Panel.Alignment.
             if (hasJustification) panel.Properties.Alignment = (GH_Panel.Alignment)(justification + 1);

@@ -30,5 +30,13 @@ namespace MetaHopper
             }
             return ghGooTypes;
         }
+
+        /// <summary>
+        /// Wildcard match of text against a pattern such as "Slider*" or "Pt?", case-insensitive.
+        /// </summary>
+        public static bool LikeOperator(string text, string pattern)
+        {
+            return Microsoft.VisualBasic.CompilerServices.LikeOperator.LikeString(text ?? "", pattern, Microsoft.VisualBasic.CompareMethod.Text);
+        }
     }
 }
