@@ -118,5 +118,20 @@ namespace MetaHopper.Tests
             Assert.Contains(panel.InstanceGuid.ToString(), before);
             Assert.Contains(scribble.InstanceGuid.ToString(), before);
         }
-    }
+    
+        [Fact]
+        public void Each_upgrader_returns_the_component_it_put_in_place()
+        {
+            var doc = Host.NewDocument();
+            var upgraders = new IGH_UpgradeObject[] { new WrapListUpgrader(), new WrapNUpgrader(), new UpgradeUnwrapDataN(), new UpgradeHideShow() };
+            foreach (var upgrader in upgraders)
+            {
+                var old = doc.Place(Instances.ComponentServer.EmitObject(upgrader.UpgradeFrom));
+                var upgraded = upgrader.Upgrade(old, doc);
+                Assert.Equal(upgrader.UpgradeTo, upgraded.ComponentGuid);
+                Assert.Contains(upgraded, doc.Objects);
+                Assert.DoesNotContain(old, doc.Objects);
+            }
+        }
+}
 }

@@ -124,7 +124,7 @@ namespace Grasshopper.Kernel
 
     /// <summary>
     /// An object whose component id no loaded library knows: it keeps what it read and writes it
-    /// back, with its current instance id and lock state.
+    /// back, with its current instance id, lock state and place.
     /// </summary>
     internal class GH_Placeholder : GH_ActiveObject
     {
@@ -147,13 +147,16 @@ namespace Grasshopper.Kernel
         public override bool Write(GH_IWriter writer)
         {
             if (m_stored == null) return base.Write(writer);
-            CopyChunk(m_stored, writer);
+            CopyChunk(m_stored, writer, "Attributes");
             writer.SetGuid("InstanceGuid", InstanceGuid);
             if (m_stored.ItemExists("Locked")) writer.SetBoolean("Locked", Locked);
+            var attributes = writer.CreateChunk("Attributes");
+            attributes.SetDrawingPointF("Pivot", Attributes.Pivot);
+            attributes.SetDrawingRectangleF("Bounds", Attributes.Bounds);
             return true;
         }
 
-        static void CopyChunk(GH_IReader from, GH_IWriter to)
+        static void CopyChunk(GH_IReader from, GH_IWriter to, string skipChunk = null)
         {
             foreach (var item in from.Items)
             {
@@ -178,7 +181,7 @@ namespace Grasshopper.Kernel
                 }
             }
             foreach (var chunk in from.Chunks)
-                CopyChunk(chunk, to.CreateChunk(chunk.ChunkName, chunk.ChunkIndex));
+                if (chunk.ChunkName != skipChunk) CopyChunk(chunk, to.CreateChunk(chunk.ChunkName, chunk.ChunkIndex));
         }
 
         internal override IEnumerable<IGH_Param> InputParams() { return new IGH_Param[0]; }
