@@ -53,7 +53,9 @@ namespace Grasshopper.Kernel
                     string.Format("Data conversion failed from {0} to {1}", ((IGH_Goo)item).TypeName, typeof(T).Name));
                 return false;
             }
-            value = (T)result;
+            // Geometry is handed out as a copy, so a component may change what it reads.
+            var geometry = result as Rhino.Geometry.GeometryBase;
+            value = (T)(geometry != null ? geometry.Duplicate() : result);
             return true;
         }
 
