@@ -12,9 +12,10 @@ namespace Grasshopper
     {
         internal const string RootVariable = "GH_STANDIN_ROOT";
 
+        /// <summary>Where the assembly was loaded from (a test runner's shadow copy holds no stitcher).</summary>
         internal static string AssemblyFolder
         {
-            get { return Path.GetDirectoryName(Path.GetFullPath(typeof(Folders).Assembly.Location)); }
+            get { return Path.GetDirectoryName(new Uri(typeof(Folders).Assembly.CodeBase).LocalPath); }
         }
 
         internal static string Root
