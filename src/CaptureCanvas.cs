@@ -84,8 +84,9 @@ namespace MetaHopper
             try
             {
                 // Stitching runs in a separate process and is not awaited, so the output path is
-                // set before the file is written.
-                System.Diagnostics.Process.Start(appFile, imageFile);
+                // set before the file is written. Quoted, so that spaces and backslashes in the
+                // path reach the stitcher as one argument.
+                System.Diagnostics.Process.Start(appFile, $"\"{imageFile}\"");
             }
             catch (Exception ex)
             {
