@@ -13,7 +13,6 @@ namespace GH_IO.Serialization
 	/// <summary>A tree of chunks under a root chunk named "Root", stored as deflated binary or as XML.</summary>
 	public class GH_Archive
 	{
-		private const int MaxDepth = 1000;
 		private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
 		private GH_Chunk _root = new GH_Chunk("Root");
@@ -74,7 +73,7 @@ namespace GH_IO.Serialization
 			{
 				using (var deflate = new DeflateStream(new MemoryStream(data), CompressionMode.Decompress))
 				using (var reader = new BinaryReader(deflate, new UTF8Encoding(false, true)))
-					_root = ReadChunk(reader, 0);
+					_root = ReadChunk(reader);
 				return true;
 			}
 			catch (Exception) { return false; }
@@ -119,13 +118,11 @@ namespace GH_IO.Serialization
 			}
 		}
 
-		private static GH_Chunk ReadChunk(BinaryReader r, int depth)
+		private static GH_Chunk ReadChunk(BinaryReader r)
 		{
-			if (depth > MaxDepth) throw new InvalidDataException("Chunks nested too deeply.");
 			var chunk = new GH_Chunk(r.ReadString(), r.ReadInt32());
 			int itemCount = r.ReadInt32();
 			int chunkCount = r.ReadInt32();
-			if (itemCount < 0 || chunkCount < 0) throw new InvalidDataException("Negative count.");
 			for (int i = 0; i < itemCount; i++)
 			{
 				string name = r.ReadString();
@@ -134,7 +131,7 @@ namespace GH_IO.Serialization
 				chunk.ItemList.Add(new GH_Item(name, index, code, ReadValue(r, code))); // keep duplicates as read
 			}
 			for (int i = 0; i < chunkCount; i++)
-				chunk.AddChunk(ReadChunk(r, depth + 1));
+				chunk.AddChunk(ReadChunk(r));
 			return chunk;
 		}
 
@@ -147,34 +144,20 @@ namespace GH_IO.Serialization
 				case GH_Item.SingleCode: return r.ReadSingle();
 				case GH_Item.DoubleCode: return r.ReadDouble();
 				case GH_Item.DateCode: return DateTime.FromBinary(r.ReadInt64());
-				case GH_Item.GuidCode: return new Guid(ReadExactly(r, 16));
+				case GH_Item.GuidCode: return new Guid(r.ReadBytes(16));
 				case GH_Item.StringCode: return r.ReadString();
 				case GH_Item.PointCode: return new Point(r.ReadInt32(), r.ReadInt32());
 				case GH_Item.PointFCode: return new PointF(r.ReadSingle(), r.ReadSingle());
 				case GH_Item.RectangleFCode: return new RectangleF(r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle());
 				case GH_Item.ColorCode: return Color.FromArgb(r.ReadInt32());
-				case GH_Item.BitmapCode:
-					{
-						int length = r.ReadInt32();
-						if (length < 0) throw new InvalidDataException("Negative bitmap length.");
-						return ReadExactly(r, length);
-					}
+				case GH_Item.BitmapCode: return r.ReadBytes(r.ReadInt32());
 				case GH_Item.VersionCode: return new GH_Version(r.ReadInt32(), r.ReadInt32(), r.ReadInt32());
 				default: throw new InvalidDataException("Unknown type code " + code);
 			}
 		}
 
-		private static byte[] ReadExactly(BinaryReader r, int count)
-		{
-			var bytes = r.ReadBytes(count);
-			if (bytes.Length != count) throw new EndOfStreamException();
-			return bytes;
-		}
-
 		// ================= XML =================
 		// <Archive><chunk name=".." [index=".."]><item name=".." [index=".."] type="code">value</item>...<chunk>...</chunk></chunk></Archive>
-		// A name with characters XML cannot hold is stored base64 (UTF-8) in "name64" instead of "name";
-		// such a string value gets encoding="base64".
 
 		private sealed class Utf8StringWriter : StringWriter
 		{
@@ -212,19 +195,9 @@ namespace GH_IO.Serialization
 			{
 				var doc = new XmlDocument { PreserveWhitespace = true, XmlResolver = null };
 				doc.LoadXml(xml);
-				var top = doc.DocumentElement;
-				if (top == null || top.Name != "Archive") return false;
-				XmlElement rootElement = null;
-				foreach (XmlNode node in top.ChildNodes)
-				{
-					if (node is XmlElement e)
-					{
-						if (rootElement != null || e.Name != "chunk") return false;
-						rootElement = e;
-					}
-				}
+				var rootElement = doc.DocumentElement == null ? null : doc.DocumentElement["chunk"];
 				if (rootElement == null) return false;
-				_root = ReadChunkXml(rootElement, 0);
+				_root = ReadChunkXml(rootElement);
 				return true;
 			}
 			catch (Exception) { return false; }
@@ -239,20 +212,8 @@ namespace GH_IO.Serialization
 				x.WriteStartElement("item");
 				WriteNameAndIndex(x, item.Name, item.Index);
 				x.WriteAttributeString("type", item.TypeCode.ToString(Inv));
-				if (item.TypeCode == GH_Item.StringCode)
-				{
-					var s = (string)item.Value;
-					if (IsPlainText(s, true)) WriteTextKeepingCR(x, s);
-					else
-					{
-						x.WriteAttributeString("encoding", "base64");
-						x.WriteString(Convert.ToBase64String(Encoding.UTF8.GetBytes(s)));
-					}
-				}
-				else
-				{
-					x.WriteString(FormatValue(item));
-				}
+				if (item.TypeCode == GH_Item.StringCode) WriteTextKeepingCR(x, (string)item.Value);
+				else x.WriteString(FormatValue(item));
 				x.WriteEndElement();
 			}
 			foreach (var child in chunk.ChunkList)
@@ -262,8 +223,7 @@ namespace GH_IO.Serialization
 
 		private static void WriteNameAndIndex(XmlWriter x, string name, int index)
 		{
-			if (IsPlainText(name, false)) x.WriteAttributeString("name", name);
-			else x.WriteAttributeString("name64", Convert.ToBase64String(Encoding.UTF8.GetBytes(name)));
+			x.WriteAttributeString("name", name);
 			if (index != -1) x.WriteAttributeString("index", index.ToString(Inv));
 		}
 
@@ -281,59 +241,27 @@ namespace GH_IO.Serialization
 			if (start < s.Length) x.WriteString(s.Substring(start));
 		}
 
-		/// <summary>True when the text can be stored as-is (in text content, or in an attribute
-		/// when allowLineBreaks is false, since attribute whitespace is normalised).</summary>
-		private static bool IsPlainText(string s, bool allowLineBreaks)
+		private static GH_Chunk ReadChunkXml(XmlElement e)
 		{
-			for (int i = 0; i < s.Length; i++)
-			{
-				char c = s[i];
-				if (char.IsHighSurrogate(c) && i + 1 < s.Length && char.IsLowSurrogate(s[i + 1])) { i++; continue; }
-				if (c == '\t' || c == '\n' || c == '\r') { if (!allowLineBreaks) return false; continue; }
-				if (c < 0x20 || char.IsSurrogate(c) || c == '\uFFFE' || c == '\uFFFF') return false;
-			}
-			return true;
-		}
-
-		private static GH_Chunk ReadChunkXml(XmlElement e, int depth)
-		{
-			if (depth > MaxDepth) throw new InvalidDataException("Chunks nested too deeply.");
-			var chunk = new GH_Chunk(ReadName(e), ReadIndex(e));
+			var chunk = new GH_Chunk(e.GetAttribute("name"), ReadIndex(e));
 			foreach (XmlNode node in e.ChildNodes)
 			{
 				var child = node as XmlElement;
-				if (child == null)
-				{
-					if (node.NodeType == XmlNodeType.Whitespace || node.NodeType == XmlNodeType.Comment) continue;
-					throw new InvalidDataException("Unexpected content in chunk.");
-				}
+				if (child == null) continue;
 				if (child.Name == "chunk")
 				{
-					chunk.AddChunk(ReadChunkXml(child, depth + 1));
+					chunk.AddChunk(ReadChunkXml(child));
 				}
 				else if (child.Name == "item")
 				{
 					int code = int.Parse(child.GetAttribute("type"), NumberStyles.Integer, Inv);
 					string text = child.InnerText;
-					object value;
-					if (code == GH_Item.StringCode)
-						value = child.GetAttribute("encoding") == "base64"
-							? new UTF8Encoding(false, true).GetString(Convert.FromBase64String(text))
-							: text;
-					else
-						value = ParseValue(code, text);
-					chunk.ItemList.Add(new GH_Item(ReadName(child), ReadIndex(child), code, value)); // keep duplicates as read
+					object value = code == GH_Item.StringCode ? text : ParseValue(code, text);
+					chunk.ItemList.Add(new GH_Item(child.GetAttribute("name"), ReadIndex(child), code, value));
 				}
 				else throw new InvalidDataException("Unexpected element " + child.Name);
 			}
 			return chunk;
-		}
-
-		private static string ReadName(XmlElement e)
-		{
-			if (e.HasAttribute("name")) return e.GetAttribute("name");
-			if (e.HasAttribute("name64")) return new UTF8Encoding(false, true).GetString(Convert.FromBase64String(e.GetAttribute("name64")));
-			throw new InvalidDataException("Missing name.");
 		}
 
 		private static int ReadIndex(XmlElement e)
@@ -389,44 +317,10 @@ namespace GH_IO.Serialization
 			return parts;
 		}
 
-		// Numbers use the shortest round-trip text; if that does not give back the same bits
-		// (e.g. negative zero on some runtimes), the raw bits are written as "bits:HEX".
-		private static string F(float f)
-		{
-			int bits = BitConverter.ToInt32(BitConverter.GetBytes(f), 0);
-			foreach (var format in new[] { "R", "G9" })
-			{
-				string s = f.ToString(format, Inv);
-				float back;
-				if (float.TryParse(s, NumberStyles.Float, Inv, out back) && BitConverter.ToInt32(BitConverter.GetBytes(back), 0) == bits) return s;
-			}
-			return "bits:" + bits.ToString("X8", Inv);
-		}
-
-		private static float ParseF(string s)
-		{
-			if (s.StartsWith("bits:", StringComparison.Ordinal))
-				return BitConverter.ToSingle(BitConverter.GetBytes(int.Parse(s.Substring(5), NumberStyles.HexNumber, Inv)), 0);
-			return float.Parse(s, NumberStyles.Float, Inv);
-		}
-
-		private static string D(double d)
-		{
-			long bits = BitConverter.DoubleToInt64Bits(d);
-			foreach (var format in new[] { "R", "G17" })
-			{
-				string s = d.ToString(format, Inv);
-				double back;
-				if (double.TryParse(s, NumberStyles.Float, Inv, out back) && BitConverter.DoubleToInt64Bits(back) == bits) return s;
-			}
-			return "bits:" + bits.ToString("X16", Inv);
-		}
-
-		private static double ParseD(string s)
-		{
-			if (s.StartsWith("bits:", StringComparison.Ordinal))
-				return BitConverter.Int64BitsToDouble(long.Parse(s.Substring(5), NumberStyles.HexNumber, Inv));
-			return double.Parse(s, NumberStyles.Float, Inv);
-		}
+		// Numbers as round-trip text.
+		private static string F(float f) { return f.ToString("R", Inv); }
+		private static float ParseF(string s) { return float.Parse(s, NumberStyles.Float, Inv); }
+		private static string D(double d) { return d.ToString("R", Inv); }
+		private static double ParseD(string s) { return double.Parse(s, NumberStyles.Float, Inv); }
 	}
 }
