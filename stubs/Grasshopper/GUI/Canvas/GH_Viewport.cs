@@ -17,14 +17,11 @@ namespace Grasshopper.GUI.Canvas
 
         internal GH_Viewport(Control control) { m_control = control; }
 
-        /// <summary>The scale from canvas to control (1 by default); values that are not positive and finite are ignored.</summary>
+        /// <summary>The scale from canvas to control (1 by default).</summary>
         public float Zoom
         {
             get { return m_zoom; }
-            set
-            {
-                if (value > 0f && !float.IsInfinity(value) && !float.IsNaN(value)) m_zoom = value;
-            }
+            set { m_zoom = value; }
         }
 
         /// <summary>The length of the control's diagonal in pixels.</summary>
@@ -32,7 +29,6 @@ namespace Grasshopper.GUI.Canvas
         {
             get
             {
-                if (m_control == null) return 0f;
                 var size = m_control.ClientSize;
                 return (float)Math.Sqrt((double)size.Width * size.Width + (double)size.Height * size.Height);
             }
@@ -51,27 +47,10 @@ namespace Grasshopper.GUI.Canvas
             return new PointF(canvas.X * m_zoom + Pan.X, canvas.Y * m_zoom + Pan.Y);
         }
 
-        /// <summary>The canvas region the control shows.</summary>
-        internal RectangleF VisibleRegion
-        {
-            get
-            {
-                var size = m_control == null ? Size.Empty : m_control.ClientSize;
-                var corner = ControlToCanvas(PointF.Empty);
-                return new RectangleF(corner.X, corner.Y, size.Width / m_zoom, size.Height / m_zoom);
-            }
-        }
-
-        /// <summary>Whether any part of a canvas rectangle is in view.</summary>
-        internal bool IsVisible(RectangleF canvasRectangle)
-        {
-            return VisibleRegion.IntersectsWith(canvasRectangle);
-        }
-
         /// <summary>Moves the view so that a canvas point lies at the control's centre.</summary>
         internal void CenterOn(PointF canvasPoint)
         {
-            var size = m_control == null ? Size.Empty : m_control.ClientSize;
+            var size = m_control.ClientSize;
             Pan = new PointF(size.Width / 2f - canvasPoint.X * m_zoom, size.Height / 2f - canvasPoint.Y * m_zoom);
         }
 
