@@ -36,7 +36,7 @@ namespace MetaHopper
         /// </summary>
         public static bool LikeOperator(string text, string pattern)
         {
-            return Microsoft.VisualBasic.CompilerServices.LikeOperator.LikeString(text ?? "", pattern, Microsoft.VisualBasic.CompareMethod.Text);
+            return Microsoft.VisualBasic.CompilerServices.LikeOperator.LikeString(text, pattern, Microsoft.VisualBasic.CompareMethod.Text);
         }
     }
 }
