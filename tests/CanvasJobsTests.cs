@@ -18,52 +18,11 @@ namespace MetaHopper.Tests
     {
         // ------------------------------------------------------------ the user's hand
 
-        /// <summary>Hands a mouse event at a canvas point to the canvas in control coordinates, as real input does.</summary>
-        static void Mouse(string kind, MouseButtons button, PointF canvasPoint)
-        {
-            var canvas = Instances.ActiveCanvas;
-            var at = canvas.Viewport.CanvasToControl(canvasPoint);
-            var e = new MouseEventArgs(button, kind == "Move" ? 0 : 1, (int)Math.Round(at.X), (int)Math.Round(at.Y), 0);
-            typeof(Control).GetMethod("OnMouse" + kind, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(canvas, new object[] { e });
-        }
-
-        static void Click(PointF canvasPoint, MouseButtons button = MouseButtons.Left)
-        {
-            Mouse("Down", button, canvasPoint);
-            Mouse("Up", button, canvasPoint);
-        }
-
         /// <summary>The middle of the 20 units tall button strip under a component's body.</summary>
         static PointF Strip(IGH_DocumentObject o)
         {
             var b = o.Attributes.Bounds;
             return new PointF(b.X + b.Width / 2, b.Bottom - 10);
-        }
-
-        /// <summary>Clicks the button with that text on every modal window that opens while act runs; returns their titles.</summary>
-        static List<string> Answering(string button, Action act)
-        {
-            var titles = new List<string>();
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        titles.Add(form.Text);
-                        var answer = Controls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
-                        if (answer != null) answer.PerformClick(); else form.Close();
-                    }
-                };
-                timer.Start();
-                act();
-            }
-            return titles;
-        }
-
-        static IEnumerable<Control> Controls(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
         }
 
         /// <summary>What the canvas paints, as a picture of its control.</summary>
@@ -95,7 +54,7 @@ namespace MetaHopper.Tests
             Assert.Empty(Objects(sel.Out("Component Objects")));
 
             foreach (var o in new IGH_DocumentObject[] { wrap, panel, scribble }) o.Attributes.Selected = true;
-            Click(Strip(sel));
+            Host.Click(Strip(sel));
 
             Assert.Equal(new object[] { wrap }, Objects(sel.Out("Component Objects")));
             Assert.Equal(new object[] { panel }, Objects(sel.Out("Param Objects")));
@@ -114,11 +73,11 @@ namespace MetaHopper.Tests
             var wrap = doc.Place(new WrapList(), 0, 150);
             var panel = doc.Place(new GH_Panel(), 250, 150);
             wrap.Attributes.Selected = true;
-            Click(Strip(sel));
+            Host.Click(Strip(sel));
             doc.DeselectAll();
             panel.Attributes.Selected = true;
 
-            Click(Strip(sel), MouseButtons.Right);
+            Host.Click(Strip(sel), MouseButtons.Right);
 
             Assert.Equal(new IGH_DocumentObject[] { wrap }, doc.SelectedObjects());
             Assert.Equal(new object[] { wrap }, Objects(sel.Out("Component Objects")));
@@ -131,7 +90,7 @@ namespace MetaHopper.Tests
             var sel = doc.Place(new GetSelectedObjects());
             var wrap = doc.Place(new WrapList(), 200, 150);
             wrap.Attributes.Selected = true;
-            Click(Strip(sel));
+            Host.Click(Strip(sel));
             doc.DeselectAll();
             // The frame runs 4 units outside the stored object's bounds.
             var b = wrap.Attributes.Bounds;
@@ -139,10 +98,10 @@ namespace MetaHopper.Tests
             Func<bool> framed = () => { using (var picture = Paint()) { var c = picture.GetPixel(frame.X, frame.Y); return c.B > 200 && c.R < 60 && c.G < 60; } };
             Assert.False(framed());
 
-            Mouse("Move", MouseButtons.None, Strip(sel));
+            Host.Mouse("Move", MouseButtons.None, Strip(sel));
             Assert.True(framed());
 
-            Mouse("Move", MouseButtons.None, new PointF(b.Left - 40, b.Top - 40));
+            Host.Mouse("Move", MouseButtons.None, new PointF(b.Left - 40, b.Top - 40));
             Assert.False(framed());
         }
 
@@ -159,7 +118,7 @@ namespace MetaHopper.Tests
             doc.NewSolution(false);
             Assert.Empty(groups.Out("Nickname").Items());
 
-            Click(Strip(groups));
+            Host.Click(Strip(groups));
 
             Assert.Equal(new[] { "Later" }, groups.Out("Nickname").Items());
         }
@@ -184,8 +143,8 @@ namespace MetaHopper.Tests
                     foreach (var o in new IGH_DocumentObject[] { sel, groups })
                     {
                         var at = zoom < 0.5f ? Strip(o) : new PointF(Strip(o).X, o.Attributes.Bounds.Top + 5);
-                        Click(at);
-                        Click(at, MouseButtons.Right);
+                        Host.Click(at);
+                        Host.Click(at, MouseButtons.Right);
                     }
                 }
             }
@@ -219,12 +178,12 @@ namespace MetaHopper.Tests
                 var b = button.Attributes.Bounds;
                 var middle = new PointF(b.X + b.Width / 2, b.Y + b.Height / 2);
                 // Save Snippet's action asks for the user object's details; the user cancels.
-                Assert.Equal(new[] { "Save Snippet as User Object" }, Answering("Cancel", () => Click(middle)));
+                Assert.Equal(new[] { "Save Snippet as User Object" }, Host.Answering("Cancel", () => Host.Click(middle)));
                 // The grey margin around the button, a right click, and a click zoomed out do nothing.
-                Assert.Empty(Answering("Cancel", () => Click(new PointF(b.X + 3, b.Y + 3))));
-                Assert.Empty(Answering("Cancel", () => Click(middle, MouseButtons.Right)));
+                Assert.Empty(Host.Answering("Cancel", () => Host.Click(new PointF(b.X + 3, b.Y + 3))));
+                Assert.Empty(Host.Answering("Cancel", () => Host.Click(middle, MouseButtons.Right)));
                 viewport.Zoom = 0.4f;
-                try { Assert.Empty(Answering("Cancel", () => Click(middle))); }
+                try { Assert.Empty(Host.Answering("Cancel", () => Host.Click(middle))); }
                 finally { viewport.Zoom = 1f; }
             }
         }
@@ -274,7 +233,7 @@ namespace MetaHopper.Tests
             var doc = Host.NewDocument();
             var capture = Capture(doc, 6, path, Color.White);
 
-            Assert.Single(Answering("No", () => doc.NewSolution(false)));
+            Assert.Single(Host.Answering("No", () => doc.NewSolution(false)));
 
             Assert.Empty(capture.Out("File Path").Items());
             Assert.False(File.Exists(path));

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.GUI;
 using Grasshopper.Kernel;
@@ -81,5 +85,55 @@ namespace MetaHopper.Tests
         {
             return p.VolatileData.AllData(false).Select(g => g == null ? null : g.ToString()).ToArray();
         }
-    }
+            /// <summary>Hands a mouse event at a canvas point to the canvas in control coordinates, as real input does.</summary>
+        public static void Mouse(string kind, MouseButtons button, PointF canvasPoint)
+        {
+            var canvas = Instances.ActiveCanvas;
+            var at = canvas.Viewport.CanvasToControl(canvasPoint);
+            var e = new MouseEventArgs(button, kind == "Move" ? 0 : 1, (int)Math.Round(at.X), (int)Math.Round(at.Y), 0);
+            typeof(Control).GetMethod("OnMouse" + kind, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(canvas, new object[] { e });
+        }
+
+        public static void Click(PointF canvasPoint, MouseButtons button = MouseButtons.Left)
+        {
+            Mouse("Down", button, canvasPoint);
+            Mouse("Up", button, canvasPoint);
+        }
+
+        /// <summary>Clicks an item of the editor's MetaHopper menu, as a user does.</summary>
+        public static void ClickMenu(string text)
+        {
+            var menu = Instances.DocumentEditor.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "MetaHopper");
+            menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text).PerformClick();
+        }
+
+        /// <summary>
+        /// Clicks the button with that text on every modal window that opens while act runs (closes
+        /// the window when it has no such button); returns their titles.
+        /// </summary>
+        public static List<string> Answering(string button, Action act)
+        {
+            var titles = new List<string>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        titles.Add(form.Text);
+                        var answer = Controls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
+                        if (answer != null) answer.PerformClick(); else form.Close();
+                    }
+                };
+                timer.Start();
+                act();
+            }
+            return titles;
+        }
+
+        static IEnumerable<Control> Controls(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
+        }
+}
 }

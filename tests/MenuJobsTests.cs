@@ -25,32 +25,6 @@ namespace MetaHopper.Tests
             return Instances.DocumentEditor.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "MetaHopper");
         }
 
-        /// <summary>Clicks an item of the MetaHopper menu, as a user does.</summary>
-        static void Click(string text)
-        {
-            Menu().DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text).PerformClick();
-        }
-
-        /// <summary>Clicks a menu item and closes each dialog it opens; returns how many it closed.</summary>
-        static int ClickClosingDialogs(string text)
-        {
-            int closed = 0;
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        form.Close();
-                        closed++;
-                    }
-                };
-                timer.Start();
-                Click(text);
-            }
-            return closed;
-        }
-
         /// <summary>A panel outside a group, WrapList inside it, UnwrapList outside again.</summary>
         static GH_Group WrapListInGroup(GH_Document doc, out WrapList wrap, out UnwrapList unwrap)
         {
@@ -94,7 +68,7 @@ namespace MetaHopper.Tests
             var panel = wrap.In("Data").Sources[0];
             var box = group.Attributes.Bounds;
             group.Attributes.Selected = true;
-            Click("BestPracticize Selection");
+            Host.ClickMenu("BestPracticize Selection");
 
             var added = group.Objects().OfType<Param_GenericObject>().ToList();
             Assert.Equal(2, added.Count);
@@ -147,7 +121,7 @@ namespace MetaHopper.Tests
             doc.AddObject(second, false);
             int records = doc.UndoUtil.Records.Count;
             first.Attributes.Selected = second.Attributes.Selected = true;
-            Click("BestPracticize Selection");
+            Host.ClickMenu("BestPracticize Selection");
 
             var shared = (IGH_Param)second.Objects().OfType<Param_GenericObject>().Single();
             Assert.Equal(new[] { panel }, shared.Sources);
@@ -167,7 +141,7 @@ namespace MetaHopper.Tests
             var group = WrapListInGroup(doc, out var wrap, out _);
             int count = doc.ObjectCount, records = doc.UndoUtil.Records.Count;
 
-            Assert.Equal(1, ClickClosingDialogs("BestPracticize Selection"));
+            Assert.Equal(1, Host.Answering(null, () => Host.ClickMenu("BestPracticize Selection")).Count);
             Assert.Equal(count, doc.ObjectCount);
             Assert.Equal(records, doc.UndoUtil.Records.Count);
             Assert.IsType<GH_Panel>(wrap.In("Data").Sources.Single());
@@ -181,11 +155,11 @@ namespace MetaHopper.Tests
             var scribble = Scribble(doc, 25);
             var other = Scribble(doc, 25, selected: false);
 
-            Click("Increase Selected Scribble Size");
+            Host.ClickMenu("Increase Selected Scribble Size");
             Assert.Equal(35f, scribble.Font.Size);
             float width = scribble.B.X - scribble.A.X;
-            Click("Decrease Selected Scribble Size");
-            Click("Decrease Selected Scribble Size");
+            Host.ClickMenu("Decrease Selected Scribble Size");
+            Host.ClickMenu("Decrease Selected Scribble Size");
             Assert.Equal(15f, scribble.Font.Size);
             Assert.True(scribble.B.X - scribble.A.X < width);
             Assert.Equal(25f, other.Font.Size);
@@ -197,9 +171,9 @@ namespace MetaHopper.Tests
             var doc = Host.NewDocument();
             var scribble = Scribble(doc, 8);
 
-            Click("Decrease Selected Scribble Size");
+            Host.ClickMenu("Decrease Selected Scribble Size");
             Assert.Equal(1f, scribble.Font.Size);
-            Click("Decrease Selected Scribble Size");
+            Host.ClickMenu("Decrease Selected Scribble Size");
             Assert.Equal(1f, scribble.Font.Size);
         }
 
@@ -212,7 +186,7 @@ namespace MetaHopper.Tests
             unselected.AddObject(doc.Panel("x").InstanceGuid);
             doc.AddObject(unselected, false);
             group.Attributes.Selected = true;
-            Click("Label Selected Groups with Scribbles");
+            Host.ClickMenu("Label Selected Groups with Scribbles");
 
             var label = doc.Objects.OfType<GH_Scribble>().Single();
             var box = group.Attributes.Bounds;
@@ -226,7 +200,7 @@ namespace MetaHopper.Tests
         {
             var doc = Host.NewDocument();
             doc.Panel("one");
-            Click("Save and Archive");
+            Host.ClickMenu("Save and Archive");
             Assert.Null(doc.FilePath);
 
             var folder = Path.Combine(Path.GetTempPath(), "mh-archive-" + Guid.NewGuid().ToString("N"));
@@ -236,9 +210,9 @@ namespace MetaHopper.Tests
                 doc.FilePath = Path.Combine(folder, "def.gh");
                 new GH_DocumentIO(doc).Save();
                 doc.Panel("two");
-                Click("Save and Archive");
+                Host.ClickMenu("Save and Archive");
                 doc.Panel("three");
-                Click("Save and Archive");
+                Host.ClickMenu("Save and Archive");
 
                 Func<string, int> objects = path => { var io = new GH_DocumentIO(); Assert.True(io.Open(path)); return io.Document.ObjectCount; };
                 Assert.Equal(new[] { "def_000.gh", "def_001.gh" }, Directory.GetFiles(Path.Combine(folder, "archive")).Select(Path.GetFileName).OrderBy(n => n));

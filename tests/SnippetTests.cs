@@ -46,12 +46,6 @@ namespace MetaHopper.Tests
             return (Control)dialog.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog, null);
         }
 
-        static void ClickMenu()
-        {
-            var menu = (ToolStripMenuItem)Instances.DocumentEditor.MainMenuStrip.Items.OfType<ToolStripItem>().First(i => i.Text == "MetaHopper");
-            menu.DropDownItems.OfType<ToolStripItem>().First(i => i.Text == "Save Snippet...").PerformClick();
-        }
-
         /// <summary>
         /// Starts Save Snippet. When its modal dialog opens, reads the fields as the user sees them,
         /// types the given choices and presses the button ("OK" or "Cancel") as a user does.
@@ -99,7 +93,7 @@ namespace MetaHopper.Tests
             panel.Attributes.Selected = true;
             slider.Attributes.Selected = true;
 
-            var seen = SaveSnippet(ClickMenu, "OK");
+            var seen = SaveSnippet(() => Host.ClickMenu("Save Snippet..."), "OK");
 
             Assert.Equal(new object[] { "Custom Snippet", "Snippets", "Default", false, false, 1m }, Fields.Select(f => seen[f]));
             var userObject = new GH_Archive();
@@ -123,8 +117,8 @@ namespace MetaHopper.Tests
             var doc = Host.NewDocument();
             doc.Panel("hello").Attributes.Selected = true;
 
-            SaveSnippet(ClickMenu, "OK", null, "Mine", "Tools", true, true, 3m);
-            var next = SaveSnippet(ClickMenu, "Cancel");
+            SaveSnippet(() => Host.ClickMenu("Save Snippet..."), "OK", null, "Mine", "Tools", true, true, 3m);
+            var next = SaveSnippet(() => Host.ClickMenu("Save Snippet..."), "Cancel");
 
             Assert.Equal(new object[] { "Mine", "Tools", true, true, 3m }, Fields.Skip(1).Select(f => next[f]));
             var userObject = new GH_Archive();
@@ -138,16 +132,13 @@ namespace MetaHopper.Tests
             var doc = Host.NewDocument();
             doc.Panel("hello").Attributes.Selected = true;
             var button = doc.Place(new CreateSnippet(), 300, 300);
-            // A left click in the middle of the Save Snippet button, with the view centred on it.
-            var canvas = Instances.ActiveCanvas;
+            // A left click in the middle of the Save Snippet button.
             var bounds = button.Attributes.Bounds;
-            new GH_NamedView { Type = GH_NamedViewType.PivotAndZoom, Point = new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2) }.SetToViewport(canvas, 0);
-            var click = new MouseEventArgs(MouseButtons.Left, 1, canvas.ClientSize.Width / 2, canvas.ClientSize.Height / 2, 0);
-            Action clickButton = () => typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(canvas, new object[] { click });
+            Action clickButton = () => Host.Mouse("Down", MouseButtons.Left, new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
 
             Assert.NotNull(SaveSnippet(clickButton, "Cancel", null, "Mine"));
             doc.DeselectAll();
-            Assert.Null(SaveSnippet(ClickMenu, "OK"));
+            Assert.Null(SaveSnippet(() => Host.ClickMenu("Save Snippet..."), "OK"));
 
             Assert.Empty(Files("UserObjects"));
             Assert.Empty(Files("Settings"));
