@@ -8,9 +8,7 @@ namespace Grasshopper.GUI.Gradient
     /// <summary>One stop of a gradient: a parameter with the colours to its left and right.</summary>
     public class GH_Grip
     {
-        public GH_Grip() { }
-
-        public GH_Grip(double parameter, Color colour)
+        internal GH_Grip(double parameter, Color colour)
         {
             Parameter = parameter;
             ColourLeft = colour;
@@ -32,7 +30,6 @@ namespace Grasshopper.GUI.Gradient
         /// <summary>A grip for each pair of parameter and colour (extra items of the longer list are ignored).</summary>
         public GH_Gradient(IEnumerable<double> parameters, IEnumerable<Color> colours)
         {
-            if (parameters == null || colours == null) return;
             using (var p = parameters.GetEnumerator())
             using (var c = colours.GetEnumerator())
                 while (p.MoveNext() && c.MoveNext()) AddGrip(p.Current, c.Current);
