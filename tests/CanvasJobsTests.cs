@@ -114,7 +114,10 @@ namespace MetaHopper.Tests
             var groups = doc.Place(new GetGroups());
             doc.NewSolution(false);
             Assert.Empty(groups.Out("Nickname").Items());
-            doc.Place(new GH_Group { NickName = "Later" }, 200, 200);
+            // The group, drawn around the component, lies over it.
+            var later = new GH_Group { NickName = "Later" };
+            later.AddObject(groups.InstanceGuid);
+            doc.Place(later);
             doc.NewSolution(false);
             Assert.Empty(groups.Out("Nickname").Items());
 

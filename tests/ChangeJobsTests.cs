@@ -183,9 +183,10 @@ public class ChangeJobsTests
         var slider = doc.Slider(50, "X1");
         var set = Wired(new SetSliderProperties(), "Slider");
         Host.Wire(Hold(new Param_Interval(), new GH_Interval(new Interval(0, 10))), set.In("Range"));
-        Feed(set, "Value", "7", "Type", "1");
+        Feed(set, "Value", "7.4", "Type", "1");
         doc.NewSolution(false);
 
+        // The value follows the new type.
         var s = slider.Slider;
         Assert.Equal(new object[] { 0m, 10m, 7m, GH_SliderAccuracy.Integer }, new object[] { s.Minimum, s.Maximum, s.Value, s.Type });
         Assert.Equal(new[] { "7" }, slider.Items());

@@ -15,8 +15,10 @@ namespace MetaHopper.Tests
             var panel = doc.Panel("a\nb\nc", multiline: false);
             var wrap = doc.Place(new WrapList());
             var unwrap = doc.Place(new UnwrapList());
-            Host.Wire(panel, wrap.In("Data"));
             Host.Wire(wrap.Out("Wrapped Data"), unwrap.In("Wrapped Data"));
+            doc.NewSolution(false);
+            // A wire drawn after a solution re-solves what it feeds.
+            Host.Wire(panel, wrap.In("Data"));
             doc.NewSolution(false);
 
             Assert.Equal(new[] { "DataWrapper containing 3 items" }, wrap.Out("Wrapped Data").Items());

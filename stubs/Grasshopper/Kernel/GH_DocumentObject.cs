@@ -163,8 +163,15 @@ namespace Grasshopper.Kernel
             if (recompute && doc != null) doc.NewSolution(false);
         }
 
+        /// <summary>Expires this object and its recipients' objects; an input param expires its component.</summary>
         internal void ExpireDownstream(HashSet<IGH_ActiveObject> seen)
         {
+            var input = this as IGH_Param;
+            if (input != null && input.Kind == GH_ParamKind.input)
+            {
+                ((GH_ActiveObject)GH_Document.TopLevel(input)).ExpireDownstream(seen);
+                return;
+            }
             if (!seen.Add(this)) return;
             m_expired = true;
             foreach (var param in OutputParams())

@@ -15,7 +15,22 @@ namespace Grasshopper.GUI.Base
         public decimal Minimum { get; set; } = 0m;
         public decimal Maximum { get; set; } = 1m;
         public decimal Value { get; set; } = 0.25m;
-        public GH_SliderAccuracy Type { get; set; }
+        GH_SliderAccuracy m_type;
+        internal Action ValueChanged;
+
+        /// <summary>The accuracy; a new one re-rounds the value, and a changed value is reported.</summary>
+        public GH_SliderAccuracy Type
+        {
+            get { return m_type; }
+            set
+            {
+                m_type = value;
+                var fixedValue = Fixed(Value);
+                if (fixedValue == Value) return;
+                Value = fixedValue;
+                if (ValueChanged != null) ValueChanged();
+            }
+        }
         public int DecimalPlaces { get; set; } = 3;
 
         /// <summary>Puts the bounds in order.</summary>
@@ -60,7 +75,10 @@ namespace Grasshopper.Kernel.Special
     {
         readonly GH_SliderBase m_slider = new GH_SliderBase();
 
-        public GH_NumberSlider() : base("Number Slider", "Slider", "Numeric slider for single values", "Params", "Input", GH_ParamAccess.item) { }
+        public GH_NumberSlider() : base("Number Slider", "Slider", "Numeric slider for single values", "Params", "Input", GH_ParamAccess.item)
+        {
+            m_slider.ValueChanged = () => ExpireSolution(true);
+        }
 
         public override Guid ComponentGuid { get { return new Guid("8142dec2-bbe5-53e2-8e0f-e5307088c57c"); } }
         public GH_SliderBase Slider { get { return m_slider; } }
@@ -96,9 +114,9 @@ namespace Grasshopper.Kernel.Special
             var culture = System.Globalization.CultureInfo.InvariantCulture;
             m_slider.Minimum = decimal.Parse(reader.GetString("Minimum"), culture);
             m_slider.Maximum = decimal.Parse(reader.GetString("Maximum"), culture);
-            m_slider.Value = decimal.Parse(reader.GetString("Value"), culture);
             m_slider.Type = (GH_SliderAccuracy)reader.GetInt32("Type");
             m_slider.DecimalPlaces = reader.GetInt32("DecimalPlaces");
+            m_slider.Value = decimal.Parse(reader.GetString("Value"), culture);
             return true;
         }
     }
