@@ -208,12 +208,11 @@ namespace MetaHopper
                     var guids = inputGroupIds[i];
                     var wireAction = new GH_WireAction(target);
                     record.AddAction(wireAction);
-                    // All sources are cleared, then only outside ones re-added through boundary
-                    // params. Inside sources are not re-added.
-                    target.RemoveAllSources();
+                    // Only the outside sources are replaced, in place, by boundary params. Inside
+                    // sources stay wired.
                     foreach (var guid in guids)
                     {
-                        target.AddSource(newInputParams[guid]);
+                        target.ReplaceSource(guid, newInputParams[guid]);
                         // The right edge of the param meets the group left edge, at the target's
                         // height; with several targets the last one wins.
                         newInputParams[guid].Attributes.Pivot = new PointF(leftBound - newInputParams[guid].Attributes.Bounds.Width, target.Attributes.Pivot.Y);

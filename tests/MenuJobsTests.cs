@@ -66,6 +66,9 @@ namespace MetaHopper.Tests
             var doc = Host.NewDocument();
             var group = WrapListInGroup(doc, out var wrap, out var unwrap);
             var panel = wrap.In("Data").Sources[0];
+            var inside = doc.Panel("c");
+            group.AddObject(inside.InstanceGuid);
+            Host.Wire(inside, wrap.In("Data"));
             var box = group.Attributes.Bounds;
             group.Attributes.Selected = true;
             Host.ClickMenu("BestPracticize Selection");
@@ -74,7 +77,8 @@ namespace MetaHopper.Tests
             Assert.Equal(2, added.Count);
             var input = added.Single(p => p.Sources.Contains(panel));
             var output = added.Single(p => p.Sources.Contains(wrap.Out("Wrapped Data")));
-            Assert.Equal(new IGH_Param[] { input }, wrap.In("Data").Sources);
+            // The wire inside the group stays, after the one rerouted in its place.
+            Assert.Equal(new IGH_Param[] { input, inside }, wrap.In("Data").Sources);
             Assert.Equal(new IGH_Param[] { output }, unwrap.In("Wrapped Data").Sources);
             // The new params sit just outside the group's old edges, at the height of the param they serve.
             Assert.True(input.Attributes.Bounds.Right <= box.Left);
@@ -82,7 +86,7 @@ namespace MetaHopper.Tests
             Assert.Equal(wrap.In("Data").Attributes.Pivot.Y, input.Attributes.Pivot.Y);
             Assert.Equal(wrap.Out("Wrapped Data").Attributes.Pivot.Y, output.Attributes.Pivot.Y);
             // The scheduled solution passes the data through the new params.
-            Assert.Equal(new[] { "a", "b" }, unwrap.Out("Unwrapped Data").Items());
+            Assert.Equal(new[] { "a", "b", "c" }, unwrap.Out("Unwrapped Data").Items());
         }
 
         [Fact]
@@ -126,8 +130,7 @@ namespace MetaHopper.Tests
             var shared = (IGH_Param)second.Objects().OfType<Param_GenericObject>().Single();
             Assert.Equal(new[] { panel }, shared.Sources);
             Assert.Equal(new[] { shared }, a.In("Data").Sources);
-            // The wire inside the group is not kept: only outside sources come back, through the new param.
-            Assert.Equal(new[] { shared }, b.In("Data").Sources);
+            Assert.Equal(new[] { shared, a.Out("Wrapped Data") }, b.In("Data").Sources);
             Assert.Equal(records + 1, doc.UndoUtil.Records.Count);
             var record = doc.UndoUtil.Records.Last();
             Assert.Equal("BestPracticize", record.Name);

@@ -88,6 +88,17 @@ namespace Grasshopper.Kernel
             foreach (var source in m_sources.ToList()) RemoveSource(source);
         }
 
+        /// <summary>Puts newSource where the source with oldSourceId stands in the list of sources.</summary>
+        public void ReplaceSource(Guid oldSourceId, IGH_Param newSource)
+        {
+            int index = m_sources.FindIndex(s => s.InstanceGuid == oldSourceId);
+            if (index < 0) return;
+            m_sources[index].Recipients.Remove(this);
+            m_sources[index] = newSource;
+            newSource.Recipients.Add(this);
+            ExpireSolution(false);
+        }
+
         IGH_Component IGH_ParamCore.Owner { get { return m_owner; } set { m_owner = value; } }
         GH_ParamKind IGH_ParamCore.Kind { set { m_kind = value; } }
         void IGH_ParamCore.ClearData() { ClearData(); }

@@ -76,6 +76,7 @@ namespace Grasshopper.Kernel
         void RemoveSource(IGH_Param source);
         void RemoveSource(Guid sourceId);
         void RemoveAllSources();
+        void ReplaceSource(Guid oldSourceId, IGH_Param newSource);
     }
 
     public interface IGH_Component : IGH_ActiveObject, IGH_PreviewObject
