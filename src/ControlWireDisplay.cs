@@ -49,7 +49,7 @@ namespace MetaHopper
 			if (DA.GetDataTree("Objects", out givenGoos) && givenGoos.DataCount > 0)
 			{
 				ActiveObjects.Clear();
-				foreach (GH_ObjectWrapper wrapper in givenGoos.AllData(true))
+				foreach (GH_ObjectWrapper wrapper in givenGoos.AllData(true).OfType<GH_ObjectWrapper>())
 				{
 					if (wrapper.Value is IGH_ActiveObject)
 					{

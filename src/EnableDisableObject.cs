@@ -38,7 +38,7 @@ namespace MetaHopper
       {
         ActiveObjects.Clear();
 
-        foreach (GH_ObjectWrapper o in inputObjects.AllData(true))
+        foreach (GH_ObjectWrapper o in inputObjects.AllData(true).OfType<GH_ObjectWrapper>())
         {
           if (o.Value is IGH_ActiveObject)
             ActiveObjects.Add(o.Value as IGH_ActiveObject);

@@ -172,7 +172,7 @@ namespace MetaHopper
             if (DA.GetDataTree("Objects", out objs) && objs.DataCount > 0)
             {
                 ActiveObjects.Clear();
-                foreach (GH_ObjectWrapper item in objs.AllData(true))
+                foreach (GH_ObjectWrapper item in objs.AllData(true).OfType<GH_ObjectWrapper>())
                 {
                     // Wrapped values that are not active objects are skipped.
                     if (item.Value is IGH_ActiveObject) ActiveObjects.Add(item.Value as IGH_ActiveObject);

@@ -72,7 +72,8 @@ public class ChangeJobsTests
         var wired = doc.Slider(1, "X1");
         var picked = doc.Slider(2);
         picked.Locked = true;
-        Feed(Wired(new EnableDisableObject(), "Objects"), "Enabled", "false");
+        // Text wired into Objects beside the objects is skipped.
+        Feed(Wired(new EnableDisableObject(), "Objects"), "Enabled", "false", "Objects", "5");
         Feed(Pick(new EnableDisableObject(), picked), "Enabled", "true");
         doc.NewSolution(false);
 
