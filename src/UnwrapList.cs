@@ -33,7 +33,7 @@ namespace MetaHopper
             DataWrapper wrapper = null;
             if (DA.GetData("Wrapped Data", ref data))
             {
-                if (data is GH_ObjectWrapper)
+                if (data is GH_ObjectWrapper && (data as GH_ObjectWrapper).Value is DataWrapper)
                 {
                     wrapper = (data as GH_ObjectWrapper).Value as DataWrapper;
                     DA.SetDataList("Unwrapped Data", wrapper.Values);

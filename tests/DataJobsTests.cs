@@ -2,6 +2,7 @@ using System.Linq;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Types;
 using Xunit;
 
 namespace MetaHopper.Tests
@@ -45,9 +46,12 @@ namespace MetaHopper.Tests
             var doc = Host.NewDocument();
             var unwrap = doc.Place(new UnwrapList());
             Host.Wire(doc.Panel("plain"), unwrap.In("Wrapped Data"));
+            var other = new Param_GenericObject();
+            other.SetPersistentData(new IGH_Goo[] { new GH_ObjectWrapper("other") });
+            Host.Wire(doc.Place(other), unwrap.In("Wrapped Data"));
             doc.NewSolution(false);
 
-            Assert.Equal(new[] { "plain" }, unwrap.Out("Unwrapped Data").Items());
+            Assert.Equal(new[] { "plain", "other" }, unwrap.Out("Unwrapped Data").Items());
         }
 
         [Fact]
