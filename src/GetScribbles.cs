@@ -45,9 +45,8 @@ namespace MetaHopper
             {
                 var manualScribbles = new List<GH_ObjectWrapper>();
                 DA.GetDataList(0, manualScribbles);
-                // Items that are not scribbles become null through the as-cast and remain in the
-                // list, where the text, plane and size lookups below would dereference them.
-                scribbles.AddRange(manualScribbles.Select(w => w.Value as GH_Scribble));
+                // Items that are not scribbles are left out.
+                scribbles.AddRange(manualScribbles.Select(w => w.Value).OfType<GH_Scribble>());
             }
             else
             {

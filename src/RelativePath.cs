@@ -60,11 +60,15 @@ namespace MetaHopper
             var relative = absolute.GetRelativePathTo(doc.FilePath);
 
             // An input already in relative form matches here, so the re-solve triggered below does
-            // not rewrite the panel again.
+            // not rewrite the panel again. The document can't change during this solution, so the
+            // panels are rewritten in a scheduled one, and only a rewrite re-solves.
             if (relative != s)
             {
-                replacePanelContents(relative);
-                ExpireSolution(true);
+                OnPingDocument().ScheduleSolution(5, d =>
+                {
+                    if (replacePanelContents(relative))
+                        ExpireSolution(false);
+                });
             }
 
             DA.SetData("Path", absolute); 
@@ -72,16 +76,21 @@ namespace MetaHopper
 
         protected override Bitmap Icon => MetaHopper.Properties.Resources.RelativePath;
 
-        void replacePanelContents(string contents)
+        bool replacePanelContents(string contents)
         {
             // Only panels among the direct sources are rewritten; other sources are left as they
-            // are.
+            // are. Returns whether any panel was rewritten.
+            var replaced = false;
             foreach (var obj in Params.Input[0].Sources)
             {
                 var panel = obj as Grasshopper.Kernel.Special.GH_Panel;
                 if (panel != null)
+                {
                     panel.SetUserText(contents);
+                    replaced = true;
+                }
             }
+            return replaced;
         }
 
         public override Guid ComponentGuid => new Guid("{8feb3db4-5bd9-4658-bf3a-e3d8e687f13d}");

@@ -96,7 +96,8 @@ namespace MetaHopper.Tests
             var note = doc.Place(new GH_Scribble { Text = "Note" });
             var all = doc.Place(new GetScribbles());
             var picked = doc.Place(new GetScribbles());
-            Host.Wire(Find("Title"), Host.AddOptionalInput(picked));
+            // The panel that Find reads is no scribble and is left out.
+            Host.Wire(Find("Title\nPanel"), Host.AddOptionalInput(picked));
             Assert.Null(Host.AddOptionalInput(picked));
             doc.NewSolution(false);
 
@@ -302,6 +303,18 @@ namespace MetaHopper.Tests
             doc.NewSolution(false);
 
             Assert.Equal(Path.Combine("data", "a.csv"), panel.UserText);
+            Is(relative.Out("Path"), absolute);
+
+            // A source that is no panel keeps its text, and the solution ends.
+            var text = doc.Place(new Param_String());
+            Host.Wire(doc.Panel(absolute), text);
+            relative.In("Path").RemoveAllSources();
+            Host.Wire(text, relative.In("Path"));
+            int solutions = 0;
+            doc.SolutionEnd += (s, e) => solutions++;
+            doc.NewSolution(false);
+
+            Assert.InRange(solutions, 1, 2);
             Is(relative.Out("Path"), absolute);
         }
 
