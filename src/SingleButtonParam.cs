@@ -122,6 +122,7 @@ namespace MetaHopper
 
                 GH_Capsule gH_Capsule = GH_Capsule.CreateCapsule(rectangle, GH_Palette.Grey);
                 gH_Capsule.Render(graphics, base.Owner.Attributes.Selected, false, false);
+                gH_Capsule.Dispose();
 
                 var style0 = GH_CapsuleRenderEngine.GetImpliedStyle(GH_Palette.Black, Selected, false, true);
 
@@ -202,7 +203,7 @@ namespace MetaHopper
                 mouseOver = false;
                 sender.Invalidate();
             }
-            return GH_ObjectResponse.Capture;
+            return GH_ObjectResponse.Ignore;
         }
     }
 }

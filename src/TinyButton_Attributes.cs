@@ -90,6 +90,7 @@ namespace MetaHopper
 
                 GH_Capsule gH_Capsule = GH_Capsule.CreateCapsule(rectangle, GH_Palette.Grey);
                 gH_Capsule.Render(graphics, base.Owner.Attributes.Selected, false, false);
+                gH_Capsule.Dispose();
 
 
                 // The palette follows active, so an inactive button is drawn grey.
@@ -166,7 +167,7 @@ namespace MetaHopper
                 this.mouseOver = false;
                 sender.Invalidate();
             }
-            return GH_ObjectResponse.Capture;
+            return GH_ObjectResponse.Ignore;
         }
     }
 }

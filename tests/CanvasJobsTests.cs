@@ -189,6 +189,15 @@ namespace MetaHopper.Tests
                 try { Assert.Empty(Host.Answering("Cancel", () => Host.Click(middle))); }
                 finally { viewport.Zoom = 1f; }
             }
+
+            // Hovering a button and moving off it onto its margin leaves the next click to the
+            // other button.
+            foreach (var (from, to) in new[] { (snippet.Attributes.Bounds, tiny.Attributes.Bounds), (tiny.Attributes.Bounds, snippet.Attributes.Bounds) })
+            {
+                Host.Mouse("Move", MouseButtons.None, new PointF(from.X + from.Width / 2, from.Y + from.Height / 2));
+                Host.Mouse("Move", MouseButtons.None, new PointF(from.X + 3, from.Y + 3));
+                Assert.Single(Host.Answering("Cancel", () => Host.Click(new PointF(to.X + to.Width / 2, to.Y + to.Height / 2))));
+            }
         }
 
         // ------------------------------------------------------------ Capture GH Canvas
