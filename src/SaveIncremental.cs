@@ -1,6 +1,8 @@
 using Grasshopper;
 using Grasshopper.Kernel;
+using System;
 using System.IO;
+using System.Windows.Forms;
 
 namespace MetaHopper
 {
@@ -21,11 +23,12 @@ namespace MetaHopper
 				File.Copy(doc.FilePath, CreateNewUniqueFileName(saveDir, doc.FilePath));
 
 				var docIO = new GH_DocumentIO(doc);
-				docIO.Save();
+				if (!docIO.Save())
+					throw new IOException("The document could not be saved.");
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				MessageBox.Show("Save and Archive failed: " + ex.Message);
 			}
 		}
 

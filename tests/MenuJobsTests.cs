@@ -203,7 +203,8 @@ namespace MetaHopper.Tests
         {
             var doc = Host.NewDocument();
             doc.Panel("one");
-            Host.ClickMenu("Save and Archive");
+            // A document never saved can't be archived, and the user is told so.
+            Assert.Single(Host.Answering("OK", () => Host.ClickMenu("Save and Archive")));
             Assert.Null(doc.FilePath);
 
             var folder = Path.Combine(Path.GetTempPath(), "mh-archive-" + Guid.NewGuid().ToString("N"));
