@@ -41,6 +41,8 @@ namespace MetaHopper
 
         void ActiveCanvas_DocumentChanged(GH_Canvas sender, GH_CanvasDocumentChangedEventArgs e)
         {
+            if (doc != null)
+                doc.SolutionEnd -= Update;
             SetDoc(sender.Document);
             Clear();
             Initialize();
@@ -59,6 +61,8 @@ namespace MetaHopper
             catch
             {
                 window = new BottleneckNavigatorWindow();
+                window.DataContext = this;
+                BindingOperations.SetBinding(window.FindResource("SortedCollection") as CollectionViewSource, CollectionViewSource.SourceProperty, new System.Windows.Data.Binding { Source = components });
                 window.Show();
             }
             // Owned by the editor so it stays above it and minimises with it.

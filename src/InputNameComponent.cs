@@ -58,8 +58,6 @@ namespace MetaHopper
 				Optional = true,
 			};
 
-			Params.RegisterInputParam(nameParam);
-
 			return nameParam;
 		}
 

@@ -38,7 +38,8 @@ namespace MetaHopper
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             GH_Markup m = null;
-            DA.GetData("Sketch", ref m);
+            if (!DA.GetData("Sketch", ref m))
+                return;
 
             List<Curve> shape = new List<Curve>();
             DA.GetDataList("Sketch Shapes", shape);
@@ -48,7 +49,8 @@ namespace MetaHopper
             // Old marks are removed first, so an empty curve list leaves the sketch with no marks.
             m.Marks.Clear();
 
-            foreach (Curve crv in shape)
+            // Copies are changed, so the curves upstream stay as they are.
+            foreach (Curve crv in shape.Select(c => c.DuplicateCurve()))
             {
                 // Curves are mirrored across the world ZX plane before conversion, flipping Y so
                 // they match the sketch's coordinate direction.
