@@ -67,7 +67,7 @@ namespace MetaHopper
                 // Wired groups replace any button selection; only GH_Group values are kept, other
                 // items are dropped.
                 InactiveObjects.Clear();
-                foreach (GH_ObjectWrapper goo in groups.AllData(true))
+                foreach (GH_ObjectWrapper goo in groups.AllData(true).OfType<GH_ObjectWrapper>())
                     if (goo.Value is GH_Group)
                         InactiveObjects.Add((goo.Value as GH_Group));
             }
@@ -247,8 +247,9 @@ namespace MetaHopper
                     var wireAction2 = new GH_WireAction(newParam);
                     record.AddAction(wireAction2);
 
-                    // The pivot is offset by the param width right of the group edge, read before
-                    // AddSource, at the inside source's height.
+                    // The pivot is offset by the param width right of the group edge, read after a
+                    // layout and before AddSource, at the inside source's height.
+                    newParam.Attributes.PerformLayout();
                     newParam.Attributes.Pivot = new PointF(rightBound + newParam.Attributes.Bounds.Width, source.Attributes.Pivot.Y);
                     newParam.AddSource(source);
                     newParam.NickName = source.NickName;

@@ -222,6 +222,8 @@ namespace MetaHopper
         /// </summary>
         private void changeSelectedScribbleSize(int change)
         {
+            if (Instances.ActiveCanvas.Document == null)
+                return;
             IEnumerable<GH_Scribble> scribbles = Instances.ActiveCanvas.Document.SelectedObjects().OfType<GH_Scribble>();
             foreach(GH_Scribble scribble in scribbles)
             {

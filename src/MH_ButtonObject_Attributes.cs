@@ -77,6 +77,7 @@ namespace MetaHopper
                         rect.Inflate(4, 4);
                         graphics.DrawRectangle(pen, GH_Convert.ToRectangle(rect));
                     }
+                    pen.Dispose();
                 }
 
                 selectButton.RenderEngine.RenderText(graphics, Color.White);

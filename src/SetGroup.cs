@@ -58,7 +58,8 @@ namespace MetaHopper
             string name = "";
             System.Drawing.Color color = System.Drawing.Color.Transparent;
 
-            DA.GetData("Group", ref group);
+            if (!DA.GetData("Group", ref group))
+                return;
 
             if (DA.GetData("Style", ref style))
             {
