@@ -69,7 +69,7 @@ namespace MetaHopper
                 InactiveObjects.Clear();
                 foreach (GH_ObjectWrapper goo in groups.AllData(true).OfType<GH_ObjectWrapper>())
                     if (goo.Value is GH_Group)
-                        InactiveObjects.Add((goo.Value as GH_Group));
+                        InactiveObjects.Add(goo.Value as GH_Group);
             }
 
             if (activate)

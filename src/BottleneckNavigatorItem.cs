@@ -45,7 +45,7 @@ namespace MetaHopper
                 {
                     // Share of the document's total solve time, clamped to 0..1. Example: 30 ms of
                     // 120 ms gives 0.25, shown as 25%.
-                    double ratio = ((double)(runtime.Ticks) / (double)docSpan.Ticks);
+                    double ratio = (double)runtime.Ticks / docSpan.Ticks;
                     ratio = Math.Max(ratio, 0.0);
                     ratio = Math.Min(ratio, 1.0);
 

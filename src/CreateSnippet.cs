@@ -27,9 +27,9 @@ namespace MetaHopper
 		GH_Document doc { get { return this.OnPingDocument(); } }
 		public CreateSnippet()
 		{
-			(this as IGH_InstanceDescription).Name = "Save Snippet";
-			(this as IGH_InstanceDescription).NickName = "Save Snippet";
-			(this as IGH_InstanceDescription).Description = "Save a collection of components to your toolbar as a UserObject.";
+			Name = "Save Snippet";
+			NickName = "Save Snippet";
+			Description = "Save a collection of components to your toolbar as a UserObject.";
 			this.Category = "MetaHopper";
 			this.SubCategory = "Utility";
 		}

@@ -135,10 +135,9 @@ namespace MetaHopper
 
       // Collects the distinct defining assemblies of all listed components and params, then keeps
       // those whose FullName matches no native assembly.
-      var thirdPartyAssemblies = (from c in allComponents.Union<IGH_ActiveObject>(allParams).Select(c => Assembly.GetAssembly(c.GetType()))
+      var thirdPartyAssemblies = (from a in allComponents.Union<IGH_ActiveObject>(allParams).Select(c => Assembly.GetAssembly(c.GetType()))
         .Distinct()
         .ToList()
-                                  let a = c as Assembly
         where !nativeAssemblies.Select(na => na.FullName).Contains(a.FullName)
         select a).ToList();
 

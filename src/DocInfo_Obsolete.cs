@@ -116,10 +116,9 @@ namespace MetaHopper
 
       // Each distinct defining assembly of the listed objects is kept unless its FullName matches
       // a native one.
-      var thirdPartyAssemblies = (from c in allComponents.Union<IGH_ActiveObject>(allParams).Select(c => Assembly.GetAssembly(c.GetType()))
+      var thirdPartyAssemblies = (from a in allComponents.Union<IGH_ActiveObject>(allParams).Select(c => Assembly.GetAssembly(c.GetType()))
         .Distinct()
         .ToList()
-                                  let a = c as Assembly
         where !nativeAssemblies.Select(na => na.FullName).Contains(a.FullName)
         select a).ToList();
 

@@ -87,7 +87,7 @@ namespace MetaHopper
 						var graph = (o as GH_GraphMapper).Graph;
 						// The mapper's grip points become the control points of a Bezier curve,
 						// which is returned as a NURBS curve.
-						var points = graph.Grips.Select(g => new Point2d((double)g.Point.X, (double)g.Point.Y));
+						var points = graph.Grips.Select(g => new Point2d(g.Point.X, g.Point.Y));
 						return new BezierCurve(points).ToNurbsCurve();
 					}
 				case "Grasshopper.Kernel.Components.GH_DataDamComponent":
@@ -188,7 +188,7 @@ namespace MetaHopper
 					try
 					{
 						var split = line.Split(',');
-						var color = System.Drawing.Color.FromArgb((int)byte.Parse(split[0]), (int)byte.Parse(split[1]), (int)byte.Parse(split[2]), (int)byte.Parse(split[3]));
+						var color = System.Drawing.Color.FromArgb(byte.Parse(split[0]), byte.Parse(split[1]), byte.Parse(split[2]), byte.Parse(split[3]));
 						var position = double.Parse(split[4]);
 
 						colors.Add(color);

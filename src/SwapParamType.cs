@@ -85,8 +85,8 @@ namespace MetaHopper
                 // object is still removed without its wires carried over.
                 if (oldP != null && newP != null)
                 {
-                    GH_UpgradeUtil.MigrateSources(oldP as IGH_Param, newP as IGH_Param);
-                    GH_UpgradeUtil.MigrateRecipients(oldP as IGH_Param, newP as IGH_Param);
+                    GH_UpgradeUtil.MigrateSources(oldP, newP);
+                    GH_UpgradeUtil.MigrateRecipients(oldP, newP);
                 }
 
                 //kill it
