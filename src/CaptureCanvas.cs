@@ -63,7 +63,7 @@ namespace MetaHopper
             // view.
             var bounds = GH_Convert.ToRectangle(canvas.Document.BoundingBox(false));
             var settings = new GH_Canvas.GH_ImageSettings(savepath) { BackColour = col, Zoom = (float)scaleFactor };
-            System.Drawing.Size size; ;
+            System.Drawing.Size size;
             // The canvas is rendered as tiles; no files means nothing to stitch, so no path is
             // output.
             var files = canvas.GenerateHiResImage(bounds, settings, out size);

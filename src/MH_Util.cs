@@ -63,8 +63,7 @@ namespace MetaHopper
             t = Math.Max(t, 150.0);
             t = Math.Min(t, 2000.0);
             GH_NamedView view = new GH_NamedView();
-            PointF c = target.Attributes.Pivot;
-            view.Point = c;
+            view.Point = target.Attributes.Pivot;
             // PivotOnly keeps the current zoom and only recentres on the target's pivot.
             view.Type = GH_NamedViewType.PivotOnly;
             view.Zoom = canvas.Viewport.Zoom;

@@ -56,7 +56,6 @@ namespace MetaHopper
             // Selection is only ever switched on here, so objects stay selected after the input
             // changes.
             obj.Attributes.Selected = true;
-            return;
         }
         
     }

@@ -50,11 +50,9 @@ namespace MetaHopper
 
             for(int i = 0; i < len; i++)
             {
-                object val = value[i];
                 // Each value passes through GetValueFromGHType and is stored back at the same
                 // index before any object is touched.
-                val = GetValueFromGHType(val);
-                value[i] = val;
+                value[i] = GetValueFromGHType(value[i]);
             }
 
             ProcessObjects(obj, value);

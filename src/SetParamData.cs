@@ -78,7 +78,7 @@ namespace MetaHopper
 
             // The write is deferred to a solution scheduled 5 ms later, so the target param is not
             // changed during this solution.
-            OnPingDocument().ScheduleSolution(5, doc => { setMethod.MakeGenericMethod(typeWeHave).Invoke(this, new object[] { param, typedDataList}) ; return; });
+            OnPingDocument().ScheduleSolution(5, doc => { setMethod.MakeGenericMethod(typeWeHave).Invoke(this, new object[] { param, typedDataList }); });
         }
 
         private void SetData<T>(IGH_Param param, IEnumerable<T> data) where T : class, IGH_Goo

@@ -47,7 +47,6 @@ namespace MetaHopper
         {
             GH_Scribble scribble = null;
             string text = "";
-            Plane pPlane = Plane.Unset;
             int textSize = -1;
             string fontName = "";
 

@@ -64,14 +64,11 @@ namespace MetaHopper
                 slider.Slider.Maximum = (Decimal)range.Max;
                 slider.Slider.Minimum = (Decimal)range.Min;
                 slider.Slider.FixDomain();
-                var prev = slider.Slider.Value;
                 // A current value outside the new range is clipped to the nearest bound; for
                 // example 12 with range 0 to 10 becomes 10.
                 if (!range.IncludesParameter((double)slider.Slider.Value))
                 {
-                    var val = Clip(range, slider.Slider.Value);
-                    
-                    slider.TrySetSliderValue(val);
+                    slider.TrySetSliderValue(Clip(range, slider.Slider.Value));
                 }
 
 

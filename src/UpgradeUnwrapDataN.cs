@@ -38,8 +38,7 @@ namespace MetaHopper
             var t = target as IGH_Component;
 
             // The true flag keeps the old component's wires on the replacement.
-            var n = GH_UpgradeUtil.SwapComponents(t, UpgradeTo, true);
-            return n;
+            return GH_UpgradeUtil.SwapComponents(t, UpgradeTo, true);
         }
     }
 }

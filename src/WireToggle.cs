@@ -30,7 +30,7 @@ namespace MetaHopper
             // Graph elements are a mixture of both params and components. We need
             // to get a hold of both so we can toggle their wires.
 
-            var elements = (OnPingDocument().ActiveObjects());
+            var elements = OnPingDocument().ActiveObjects();
             // True sets faint and false sets hidden; no input leaves the wires untouched because
             // of the early return.
             var display = shouldDisplay ? GH_ParamWireDisplay.faint : GH_ParamWireDisplay.hidden;
