@@ -38,8 +38,8 @@ namespace MetaHopper
 
 		protected override void SolveInstance(IGH_DataAccess DA)
 		{
-			int _wd = 0;
-			if (!DA.GetData("Wire Display", ref _wd))
+			int wireDisplay = 0;
+			if (!DA.GetData("Wire Display", ref wireDisplay))
 			{
 				return;
 			}
@@ -58,7 +58,7 @@ namespace MetaHopper
 				}
 			}
 			// The integer is cast straight to the enum, so 0 gives Normal, 1 Faint and 2 Hidden.
-			GH_ParamWireDisplay display = (GH_ParamWireDisplay)_wd;
+			GH_ParamWireDisplay display = (GH_ParamWireDisplay)wireDisplay;
 			List<IGH_Param> Params = ActiveObjects.Where(ao => ao is IGH_Param).Cast<IGH_Param>().ToList();
 			// For components only the inputs change, because a wire belongs to the parameter at
 			// its receiving end.

@@ -66,12 +66,12 @@ namespace MetaHopper
 		/// </summary>
 		static void Paste()
 		{
-			GH_DocumentIO Ghio = new GH_DocumentIO();
-			Ghio.Paste(GH_ClipboardType.System);
+			GH_DocumentIO io = new GH_DocumentIO();
+			io.Paste(GH_ClipboardType.System);
 			// Finds the smallest pivot X and Y. Pivots are truncated to int, e.g. (12.7, -3.2)
 			// gives 12 and -3.
 			int minx = Int32.MaxValue, miny = Int32.MaxValue;
-			foreach (IGH_DocumentObject o in Ghio.Document.Objects)
+			foreach (IGH_DocumentObject o in io.Document.Objects)
 			{
 				var p = o.Attributes.Pivot;
 				if (p.X < minx) minx = (int)p.X;
@@ -80,19 +80,19 @@ namespace MetaHopper
 			// Shifts everything by minus that minimum, so the top-left pivot ends up at the origin
 			// and placement of the user object does not depend on where the selection was.
 			var move = new System.Drawing.Size(0 - minx, 0 - miny);
-			Ghio.Document.TranslateObjects(move, false);
-			Ghio.Document.SelectAll();
-			Ghio.Document.ExpireSolution();
+			io.Document.TranslateObjects(move, false);
+			io.Document.SelectAll();
+			io.Document.ExpireSolution();
 			// New instance ids keep the saved object from sharing ids with the objects still on
 			// the canvas.
-			Ghio.Document.MutateAllIds();
-			foreach (var item in Ghio.Document.ActiveObjects())
+			io.Document.MutateAllIds();
+			foreach (var item in io.Document.ActiveObjects())
 			{
 				// Unlocks every pasted object so that placing the user object gives enabled
 				// components.
 				item.Locked = false;
 			}
-			NewUserObjectCustom(Ghio.Document.ActiveObjects().First());
+			NewUserObjectCustom(io.Document.ActiveObjects().First());
 		}
 
 		protected override Bitmap Icon
@@ -121,10 +121,10 @@ namespace MetaHopper
 			var selected = doc.Objects.Where(o => o.Attributes.Selected).Select(o => o.InstanceGuid);
 			// With nothing selected, the clipboard is left untouched and no dialog appears.
 			if (selected.Count() == 0) return;
-			GH_DocumentIO io1 = new GH_DocumentIO(doc);
-			io1.Copy(GH_ClipboardType.System, selected);
+			GH_DocumentIO io = new GH_DocumentIO(doc);
+			io.Copy(GH_ClipboardType.System, selected);
 			string newText = BinaryFromSnip(Clipboard.GetText());
-			io1.ClearClipboard(GH_ClipboardType.System);
+			io.ClearClipboard(GH_ClipboardType.System);
 			Clipboard.SetText(XMLFromSnip(SCRIPTSNIP).Replace(tokenToReplace, newText));
 			Paste();
 		}
@@ -142,44 +142,44 @@ namespace MetaHopper
 		/// </summary>
 		static bool NewUserObjectCustom(IGH_DocumentObject obj)
 		{
-			GH_SettingsServer gH_SettingsServer = new GH_SettingsServer("grasshopper_userobject");
-			GH_UserObjectProperties gH_UserObjectProperties = new GH_UserObjectProperties();
-			gH_UserObjectProperties.Text = "Save Snippet as User Object";
-			GH_WindowsFormUtil.CenterFormOnCursor(gH_UserObjectProperties, true);
-			gH_UserObjectProperties.ObjectIcon = Properties.Resources.SnippetIcon;
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "txtName"), "Text", "Custom Snippet");
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "txtNickName"), "Text", "Snippet");
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "txtDescription"), "Text", "A snippet");
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "cmbCategory"), "Text", gH_SettingsServer.GetValue("DefaultCategory", "Snippets"));
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "cmbSubCategory"), "Text", gH_SettingsServer.GetValue("DefaultSubCategory", "Default"));
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "chkHidden"), "Checked", gH_SettingsServer.GetValue("DefaultHidden", false));
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "chkDropDown"), "Checked", gH_SettingsServer.GetValue("DefaultDropDown", false));
+			GH_SettingsServer settings = new GH_SettingsServer("grasshopper_userobject");
+			GH_UserObjectProperties dialog = new GH_UserObjectProperties();
+			dialog.Text = "Save Snippet as User Object";
+			GH_WindowsFormUtil.CenterFormOnCursor(dialog, true);
+			dialog.ObjectIcon = Properties.Resources.SnippetIcon;
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "txtName"), "Text", "Custom Snippet");
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "txtNickName"), "Text", "Snippet");
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "txtDescription"), "Text", "A snippet");
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "cmbCategory"), "Text", settings.GetValue("DefaultCategory", "Snippets"));
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "cmbSubCategory"), "Text", settings.GetValue("DefaultSubCategory", "Default"));
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "chkHidden"), "Checked", settings.GetValue("DefaultHidden", false));
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "chkDropDown"), "Checked", settings.GetValue("DefaultDropDown", false));
 			// The stored section is clamped to 1..7 before it sets the slider, e.g. 0 becomes 1
 			// and 9 becomes 7.
-			int num = gH_SettingsServer.GetValue("DefaultSection", 1);
-			num = Math.Max(num, 1);
-			num = Math.Min(num, 7);
-			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "SliderSection"), "Value", new decimal(num));
+			int section = settings.GetValue("DefaultSection", 1);
+			section = Math.Max(section, 1);
+			section = Math.Min(section, 7);
+			ReflectionHelper.SetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "SliderSection"), "Value", new decimal(section));
 			// Defaults are stored only on OK. Cancelling leaves both the settings and the disk
 			// unchanged.
-			if (gH_UserObjectProperties.ShowDialog(Instances.DocumentEditor) == DialogResult.OK)
+			if (dialog.ShowDialog(Instances.DocumentEditor) == DialogResult.OK)
 			{
-				gH_SettingsServer.SetValue("DefaultCategory", (string)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "cmbCategory"), "Text"));
-				gH_SettingsServer.SetValue("DefaultSubCategory", (string)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "cmbSubCategory"), "Text"));
-				gH_SettingsServer.SetValue("DefaultHidden", (bool)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "chkHidden"), "Checked"));
-				gH_SettingsServer.SetValue("DefaultDropDown", (bool)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "chkDropDown"), "Checked"));
-				gH_SettingsServer.SetValue("DefaultSection", Convert.ToInt32(ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(gH_UserObjectProperties, "SliderSection"), "Value")));
-				gH_SettingsServer.WritePersistentSettings();
-				GH_UserObject UserObject = new GH_UserObject
+				settings.SetValue("DefaultCategory", (string)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "cmbCategory"), "Text"));
+				settings.SetValue("DefaultSubCategory", (string)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "cmbSubCategory"), "Text"));
+				settings.SetValue("DefaultHidden", (bool)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "chkHidden"), "Checked"));
+				settings.SetValue("DefaultDropDown", (bool)ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "chkDropDown"), "Checked"));
+				settings.SetValue("DefaultSection", Convert.ToInt32(ReflectionHelper.GetPropertyValue(ReflectionHelper.GetPropertyValue(dialog, "SliderSection"), "Value")));
+				settings.WritePersistentSettings();
+				GH_UserObject userObject = new GH_UserObject
 				{
-					Icon = gH_UserObjectProperties.ObjectIcon,
-					Exposure = gH_UserObjectProperties.Exposure,
+					Icon = dialog.ObjectIcon,
+					Exposure = dialog.Exposure,
 					BaseGuid = obj.ComponentGuid
 				};
-				UserObject.Description.CopyFrom(gH_UserObjectProperties.InstanceDescription);
-				UserObject.CreateDefaultPath(true);
-				UserObject.SetDataFromObject(obj);
-				UserObject.SaveToFile();
+				userObject.Description.CopyFrom(dialog.InstanceDescription);
+				userObject.CreateDefaultPath(true);
+				userObject.SetDataFromObject(obj);
+				userObject.SaveToFile();
 				return true;
 			}
 			return false;

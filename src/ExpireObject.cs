@@ -35,8 +35,8 @@ namespace MetaHopper
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      bool s = false;
-      DA.GetData("Expire", ref s);
+      bool expire = false;
+      DA.GetData("Expire", ref expire);
 
       IGH_ActiveObject toExpire = null;
 
@@ -57,7 +57,7 @@ namespace MetaHopper
       }
 
       // The last iteration's value decides for the whole list.
-      ShouldExpire = s;
+      ShouldExpire = expire;
     }
 
     protected override void AfterSolveInstance()

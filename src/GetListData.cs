@@ -45,9 +45,9 @@ namespace MetaHopper
             // name check below and may produce no output.
             if (objToSet.GetType() == typeof(GH_ValueList))
             {
-                GH_ValueList _obj = objToSet as GH_ValueList;
+                GH_ValueList valueList = objToSet as GH_ValueList;
                 var listItems =
-                    _obj.ListItems;
+                    valueList.ListItems;
                 keys =
                     listItems.Select(i => i.Name);
                 values =

@@ -30,9 +30,9 @@ namespace MetaHopper
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            IGH_Param _param = null;
-            if (!DA.GetData<IGH_Param>("Param", ref _param)) return;
-            IGH_Structure paramData = _param.VolatileData;
+            IGH_Param param = null;
+            if (!DA.GetData<IGH_Param>("Param", ref param)) return;
+            IGH_Structure paramData = param.VolatileData;
             // A single item is output directly rather than wrapped, together with its only path.
             if (paramData.DataCount == 1)
             {

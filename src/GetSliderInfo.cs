@@ -37,18 +37,18 @@ namespace MetaHopper
         /// </summary>
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            GH_NumberSlider _slider = null;
-            if (!DA.GetData<GH_NumberSlider>("Slider", ref _slider)) return;
-            DA.SetData("NickName", _slider.NickName);
-            DA.SetData("Value", _slider.Slider.Value);
+            GH_NumberSlider slider = null;
+            if (!DA.GetData<GH_NumberSlider>("Slider", ref slider)) return;
+            DA.SetData("NickName", slider.NickName);
+            DA.SetData("Value", slider.Slider.Value);
             // Minimum and maximum are cast to double because Interval takes doubles.
-            DA.SetData("Range", new Interval((double)_slider.Slider.Minimum, (double)_slider.Slider.Maximum));
+            DA.SetData("Range", new Interval((double)slider.Slider.Minimum, (double)slider.Slider.Maximum));
             List<string> sliderTypes = new List<string> { "Float", "Integer", "Even", "Odd" };
             // The type index comes from matching the enum name against this list, so the order
             // must follow the Type output description (0 Float, 1 Integer, 2 Even, 3 Odd); a name
             // missing from the list gives -1.
-            DA.SetData("Type", sliderTypes.IndexOf(_slider.Slider.Type.ToString()));
-            DA.SetData("Decimal Places", _slider.Slider.DecimalPlaces);
+            DA.SetData("Type", sliderTypes.IndexOf(slider.Slider.Type.ToString()));
+            DA.SetData("Decimal Places", slider.Slider.DecimalPlaces);
         }
 
         protected override System.Drawing.Bitmap Icon => Properties.Resources.slider_properties;

@@ -117,14 +117,14 @@ namespace MetaHopper
             IGH_Component comp = target as IGH_Component;
 
             IGH_Component new_comp = GH_UpgradeUtil.SwapComponents(comp, UpgradeTo);
-            var ss = new HideShowObject();
+            var template = new HideShowObject();
 
             // Input access settings are copied from a fresh HideShowObject by index. This moves
             // Objects from tree to list and Visible from item to list. It relies on both
             // components having the same inputs in the same order.
             for(int i = new_comp.Params.Input.Count - 1;  i >= 0; i--)
             {
-                new_comp.Params.Input[i].Access = ss.Params.Input[i].Access;
+                new_comp.Params.Input[i].Access = template.Params.Input[i].Access;
             }
             return new_comp;
         }
@@ -162,10 +162,10 @@ namespace MetaHopper
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            bool visibilities = false;
+            bool visible = false;
             GH_Structure<IGH_Goo> objs = new GH_Structure<IGH_Goo>();
 
-            if (!DA.GetData("Visible", ref visibilities)) return;
+            if (!DA.GetData("Visible", ref visible)) return;
 
             // Wired objects replace the ActiveObjects selection. They therefore remain the
             // selection for later solves, even after the wires are removed.
@@ -181,7 +181,7 @@ namespace MetaHopper
 
 
             // One visibility value is applied to every previewable object in the selection.
-            ActiveObjects.Where(ao => ao is IGH_PreviewObject).Cast<IGH_PreviewObject>().ToList().ForEach(o => o.Hidden = !visibilities);
+            ActiveObjects.Where(ao => ao is IGH_PreviewObject).Cast<IGH_PreviewObject>().ToList().ForEach(o => o.Hidden = !visible);
 
         }
         protected override System.Drawing.Bitmap Icon

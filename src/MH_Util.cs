@@ -56,18 +56,18 @@ namespace MetaHopper
         internal static void JumpToTarget(IGH_DocumentObject target)
         {
             GH_Canvas canvas = Instances.ActiveCanvas;
-            Interval i = new Interval(0, 500);
+            Interval range = new Interval(0, 500);
             // The duration is 37500 / diagonal, clamped to 150..2000. A diagonal of 100 gives 375,
             // and 1000 gives 37.5, which becomes 150.
-            double t = i.ParameterAt(300.0 / (4f * canvas.Viewport.Diagonal));
-            t = Math.Max(t, 150.0);
-            t = Math.Min(t, 2000.0);
+            double duration = range.ParameterAt(300.0 / (4f * canvas.Viewport.Diagonal));
+            duration = Math.Max(duration, 150.0);
+            duration = Math.Min(duration, 2000.0);
             GH_NamedView view = new GH_NamedView();
             view.Point = target.Attributes.Pivot;
             // PivotOnly keeps the current zoom and only recentres on the target's pivot.
             view.Type = GH_NamedViewType.PivotOnly;
             view.Zoom = canvas.Viewport.Zoom;
-            view.SetToViewport(canvas, Convert.ToInt32(t));
+            view.SetToViewport(canvas, Convert.ToInt32(duration));
         }
 
         /// <summary>

@@ -35,9 +35,9 @@ namespace MetaHopper
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            string s = "";
+            string path = "";
 
-            if (!DA.GetData("Path", ref s))
+            if (!DA.GetData("Path", ref path))
                 return;
 
             var thisDoc = OnPingDocument();
@@ -50,11 +50,11 @@ namespace MetaHopper
             if (string.IsNullOrEmpty(doc.FilePath))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The Relative Path component assumes your Grasshopper file has already been saved once.");
-                DA.SetData("Path", s);
+                DA.SetData("Path", path);
                 return;
             }
 
-            var absolute = s.ResolveRelativePath(doc.FilePath);
+            var absolute = path.ResolveRelativePath(doc.FilePath);
             // Round trip back to relative form. For a definition at C:\proj\def.gh,
             // "C:\proj\data\a.csv" gives "data\a.csv".
             var relative = absolute.GetRelativePathTo(doc.FilePath);
@@ -62,7 +62,7 @@ namespace MetaHopper
             // An input already in relative form matches here, so the re-solve triggered below does
             // not rewrite the panel again. The document can't change during this solution, so the
             // panels are rewritten in a scheduled one, and only a rewrite re-solves.
-            if (relative != s)
+            if (relative != path)
             {
                 OnPingDocument().ScheduleSolution(5, d =>
                 {

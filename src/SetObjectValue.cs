@@ -32,17 +32,17 @@ namespace MetaHopper
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            List<IGH_DocumentObject> obj = new List<IGH_DocumentObject>();
-            List<object> value = new List<object>();
+            List<IGH_DocumentObject> objects = new List<IGH_DocumentObject>();
+            List<object> values = new List<object>();
 
-            if (!DA.GetDataList("Object to Set", obj)) return;
-            if (!DA.GetDataList("Value to set", value)) return;
+            if (!DA.GetDataList("Object to Set", objects)) return;
+            if (!DA.GetDataList("Value to set", values)) return;
 
-            int len = obj.Count;
+            int len = objects.Count;
 
             // Objects and values are paired by index. A length mismatch therefore stops the whole
             // solve with a warning, and nothing is set.
-            if(value.Count != len)
+            if(values.Count != len)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Value and Object lists must be the same length");
                 return;
@@ -52,10 +52,10 @@ namespace MetaHopper
             {
                 // Each value passes through GetValueFromGHType and is stored back at the same
                 // index before any object is touched.
-                value[i] = GetValueFromGHType(value[i]);
+                values[i] = GetValueFromGHType(values[i]);
             }
 
-            ProcessObjects(obj, value);
+            ProcessObjects(objects, values);
             
         }
 

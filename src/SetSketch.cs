@@ -37,20 +37,20 @@ namespace MetaHopper
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            GH_Markup m = null;
-            if (!DA.GetData("Sketch", ref m))
+            GH_Markup sketch = null;
+            if (!DA.GetData("Sketch", ref sketch))
                 return;
 
-            List<Curve> shape = new List<Curve>();
-            DA.GetDataList("Sketch Shapes", shape);
+            List<Curve> shapes = new List<Curve>();
+            DA.GetDataList("Sketch Shapes", shapes);
 
             GH_MarkupCollection markups = new GH_MarkupCollection();
 
             // Old marks are removed first, so an empty curve list leaves the sketch with no marks.
-            m.Marks.Clear();
+            sketch.Marks.Clear();
 
             // Copies are changed, so the curves upstream stay as they are.
-            foreach (Curve crv in shape.Select(c => c.DuplicateCurve()))
+            foreach (Curve crv in shapes.Select(c => c.DuplicateCurve()))
             {
                 // Curves are mirrored across the world ZX plane before conversion, flipping Y so
                 // they match the sketch's coordinate direction.
@@ -63,11 +63,11 @@ namespace MetaHopper
 
                 plcrv.TryGetPolyline(out pl);
 
-                m.Marks.Add(pl);
+                sketch.Marks.Add(pl);
             }
 
             // The layout is expired so the sketch bounds are recomputed for the new marks.
-            m.Attributes.ExpireLayout();
+            sketch.Attributes.ExpireLayout();
 
         }
 
@@ -87,13 +87,13 @@ namespace MetaHopper
             // takes priority.
             if (Params.Input[0].SourceCount == 0)
             {
-                var p = Params.Input[0] as GH_PersistentParam<IGH_Goo>;
-                p.PersistentData.Clear(); //clear the persistent data
+                var input = Params.Input[0] as GH_PersistentParam<IGH_Goo>;
+                input.PersistentData.Clear(); //clear the persistent data
 
                 
                 // Each selected object is wrapped so it can sit in a generic param's persistent
                 // data.
-                p.SetPersistentData(InactiveObjects.Select(o => new GH_ObjectWrapper(o))); 
+                input.SetPersistentData(InactiveObjects.Select(o => new GH_ObjectWrapper(o))); 
             }
         }
 

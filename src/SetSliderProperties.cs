@@ -53,13 +53,13 @@ namespace MetaHopper
             int type = -1;
 
             if (!DA.GetData("Slider", ref slider)) return;
-            var grabbedV = DA.GetData("Value", ref value);
-            var grabbedR = DA.GetData("Range", ref range);
-            var grabbedT = DA.GetData("Type", ref type);
+            var hasValue = DA.GetData("Value", ref value);
+            var hasRange = DA.GetData("Range", ref range);
+            var hasType = DA.GetData("Type", ref type);
 
             // The range is applied before the value, so a new value in the same solution is
             // checked against the new domain.
-            if (grabbedR)
+            if (hasRange)
             {
                 slider.Slider.Maximum = (Decimal)range.Max;
                 slider.Slider.Minimum = (Decimal)range.Min;
@@ -79,12 +79,12 @@ namespace MetaHopper
 
             // Runs after the range step, so an explicit value takes precedence over the clipped
             // one.
-            if (grabbedV)
+            if (hasValue)
             {
                 slider.TrySetSliderValue((decimal)value);
             }
 
-            if (grabbedT)
+            if (hasType)
             {
                 slider.Slider.Type = (Grasshopper.GUI.Base.GH_SliderAccuracy)type;
             }

@@ -87,15 +87,15 @@ namespace MetaHopper
             // Text bounds are taken from the base layout before the bounds are inflated.
             m_textBounds = GH_Convert.ToRectangle(Bounds);
 
-            RectangleF rec0 = Bounds;
+            RectangleF rect = Bounds;
 
-            rec0.Inflate(10, 10);
+            rect.Inflate(10, 10);
 
-            buttonArea = rec0;
+            buttonArea = rect;
 
-            rec0.Inflate(10, 10);
+            rect.Inflate(10, 10);
 
-            Bounds = rec0;
+            Bounds = rect;
         }
 
         public override bool AllowMessageBalloon
@@ -118,31 +118,29 @@ namespace MetaHopper
         {
             if (channel == GH_CanvasChannel.Objects)
             {
-                RectangleF rectangle = Bounds;
+                GH_Capsule frame = GH_Capsule.CreateCapsule(Bounds, GH_Palette.Grey);
+                frame.Render(graphics, base.Owner.Attributes.Selected, false, false);
+                frame.Dispose();
 
-                GH_Capsule gH_Capsule = GH_Capsule.CreateCapsule(rectangle, GH_Palette.Grey);
-                gH_Capsule.Render(graphics, base.Owner.Attributes.Selected, false, false);
-                gH_Capsule.Dispose();
+                var buttonStyle = GH_CapsuleRenderEngine.GetImpliedStyle(GH_Palette.Black, Selected, false, true);
 
-                var style0 = GH_CapsuleRenderEngine.GetImpliedStyle(GH_Palette.Black, Selected, false, true);
+                var button = GH_Capsule.CreateTextCapsule(buttonArea, m_textBounds, GH_Palette.Black, ownerParam.NickName, GH_FontServer.StandardBold, 1, 9);
 
-                var gH_Capsule0 = GH_Capsule.CreateTextCapsule(buttonArea, m_textBounds, GH_Palette.Black, ownerParam.NickName, GH_FontServer.StandardBold, 1, 9);
-
-                gH_Capsule0.RenderEngine.RenderBackground(graphics, canvas.Viewport.Zoom, style0);
+                button.RenderEngine.RenderBackground(graphics, canvas.Viewport.Zoom, buttonStyle);
                 // The highlight is dropped while pressed to give visual feedback of the click.
                 if (!(this.mouseDown))
                 {
-                    gH_Capsule0.RenderEngine.RenderHighlight(graphics);
+                    button.RenderEngine.RenderHighlight(graphics);
                 }
-                gH_Capsule0.RenderEngine.RenderOutlines(graphics, canvas.Viewport.Zoom, style0);
+                button.RenderEngine.RenderOutlines(graphics, canvas.Viewport.Zoom, buttonStyle);
                 if (this.mouseOver)
                 {
-                    gH_Capsule0.RenderEngine.RenderBackground_Alternative(graphics, Color.FromArgb(50, Color.Blue), false); 
+                    button.RenderEngine.RenderBackground_Alternative(graphics, Color.FromArgb(50, Color.Blue), false); 
                 }
-                gH_Capsule0.RenderEngine.RenderText(graphics, Color.White);
+                button.RenderEngine.RenderText(graphics, Color.White);
                 
                 // The text capsule is created on every render, so it is disposed here each time.
-                gH_Capsule0.Dispose();
+                button.Dispose();
             }
         }
 

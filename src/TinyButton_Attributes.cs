@@ -47,23 +47,23 @@ namespace MetaHopper
         {
             // Starts from a 2 by 2 rectangle centred on X, 10 units above the pivot, before
             // inflating.
-            RectangleF rec0 = new RectangleF(Pivot.X - 1, Pivot.Y - 10, 2, 2);
+            RectangleF rect = new RectangleF(Pivot.X - 1, Pivot.Y - 10, 2, 2);
 
-            Bounds = rec0;
+            Bounds = rect;
 
             // Snapped to whole units so the button edges draw crisply.
             Bounds = GH_Convert.ToRectangle(Bounds);
 
-            rec0 = Bounds;
+            rect = Bounds;
 
             // Button area grows 10 each side to 22 by 22, then the frame to 42 by 42.
-            rec0.Inflate(10, 10);
+            rect.Inflate(10, 10);
 
-            buttonArea = rec0;
+            buttonArea = rect;
 
-            rec0.Inflate(10, 10);
+            rect.Inflate(10, 10);
 
-            Bounds = rec0;
+            Bounds = rect;
         }
 
         public override bool AllowMessageBalloon
@@ -86,30 +86,28 @@ namespace MetaHopper
         {
             if (channel == GH_CanvasChannel.Objects)
             {
-                RectangleF rectangle = Bounds;
-
-                GH_Capsule gH_Capsule = GH_Capsule.CreateCapsule(rectangle, GH_Palette.Grey);
-                gH_Capsule.Render(graphics, base.Owner.Attributes.Selected, false, false);
-                gH_Capsule.Dispose();
+                GH_Capsule frame = GH_Capsule.CreateCapsule(Bounds, GH_Palette.Grey);
+                frame.Render(graphics, base.Owner.Attributes.Selected, false, false);
+                frame.Dispose();
 
 
                 // The palette follows active, so an inactive button is drawn grey.
-                var style1 = active ? GH_Palette.Black : GH_Palette.Grey;
-                var style0 = GH_CapsuleRenderEngine.GetImpliedStyle(style1, Selected, false, true);
+                var palette = active ? GH_Palette.Black : GH_Palette.Grey;
+                var buttonStyle = GH_CapsuleRenderEngine.GetImpliedStyle(palette, Selected, false, true);
 
-                var gH_Capsule0 = GH_Capsule.CreateCapsule(buttonArea, style1, 1, 9);
-                gH_Capsule0.RenderEngine.RenderBackground(graphics, canvas.Viewport.Zoom, style0);
+                var button = GH_Capsule.CreateCapsule(buttonArea, palette, 1, 9);
+                button.RenderEngine.RenderBackground(graphics, canvas.Viewport.Zoom, buttonStyle);
                 if (!(this.mouseDown))
                 {
-                    gH_Capsule0.RenderEngine.RenderHighlight(graphics);
+                    button.RenderEngine.RenderHighlight(graphics);
                 }
-                gH_Capsule0.RenderEngine.RenderOutlines(graphics, canvas.Viewport.Zoom, style0);
+                button.RenderEngine.RenderOutlines(graphics, canvas.Viewport.Zoom, buttonStyle);
                 if (this.mouseOver)
                 {
-                    gH_Capsule0.RenderEngine.RenderBackground_Alternative(graphics, Color.FromArgb(50, Color.Blue), false);
+                    button.RenderEngine.RenderBackground_Alternative(graphics, Color.FromArgb(50, Color.Blue), false);
                 }
-                gH_Capsule0.RenderEngine.RenderText(graphics, Color.White);
-                gH_Capsule0.Dispose();
+                button.RenderEngine.RenderText(graphics, Color.White);
+                button.Dispose();
             }
         }
 
