@@ -131,14 +131,14 @@ namespace MetaHopper
                 var outputGroupIds = new List<List<Guid>>();
                 // Holds outside recipients keyed by guid; unlike inputs, each inside param gets
                 // its own output param.
-                var outputSourceParams = new Dictionary<Guid, IGH_Param>();
+                var outputRecipientParams = new Dictionary<Guid, IGH_Param>();
                 var outputTargetParams = new List<IGH_Param>();
                 foreach (var p in paramsInGroup)
                 {
                     // A source already inside the group is not crossing the edge and is left wired
                     // as is.
                     var inputSourceGuids = new List<Guid>();
-                    var outputSourceGuids = new List<Guid>();
+                    var outputRecipientGuids = new List<Guid>();
                     var addInput = false;
                     var addOutput = false;
                     foreach (var source in p.Sources)
@@ -159,16 +159,16 @@ namespace MetaHopper
                     foreach (var target in p.Recipients)
                         if (!paramsInGroup.Contains(target))
                         {
-                            outputSourceGuids.Add(target.InstanceGuid);
-                            if (!outputSourceParams.ContainsKey(target.InstanceGuid))
-                                outputSourceParams.Add(target.InstanceGuid, target);
+                            outputRecipientGuids.Add(target.InstanceGuid);
+                            if (!outputRecipientParams.ContainsKey(target.InstanceGuid))
+                                outputRecipientParams.Add(target.InstanceGuid, target);
                             addOutput = true;
                         }
 
                     if (addOutput)
                     {
                         outputTargetParams.Add(p);
-                        outputGroupIds.Add(outputSourceGuids);
+                        outputGroupIds.Add(outputRecipientGuids);
                     }
                 }
 
@@ -238,10 +238,10 @@ namespace MetaHopper
                     {
                         // Recorded before rewiring each outside recipient so undo restores its
                         // direct wire.
-                        var wireAction = new GH_WireAction(outputSourceParams[guid]);
+                        var wireAction = new GH_WireAction(outputRecipientParams[guid]);
                         record.AddAction(wireAction);
-                        outputSourceParams[guid].RemoveSource(source.InstanceGuid);
-                        outputSourceParams[guid].AddSource(newParam);
+                        outputRecipientParams[guid].RemoveSource(source.InstanceGuid);
+                        outputRecipientParams[guid].AddSource(newParam);
                     }
 
                     var wireAction2 = new GH_WireAction(newParam);
