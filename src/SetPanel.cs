@@ -47,9 +47,8 @@ namespace MetaHopper
             pManager.AddTextParameter("Stream Destination", "SD", "The file path to stream panel contents", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Stream", "St", "Set to true to stream contents to specified destination", GH_ParamAccess.item);
 
-            // Marks inputs 1 to 9 optional, which is every input except Panel. The bound of 10
-            // must equal the number of inputs registered above.
-            for (int i = 1; i < 10; i++)
+            // Marks every input except Panel optional.
+            for (int i = 1; i < pManager.ParamCount; i++)
             {
                 pManager[i].Optional = true;
             }
