@@ -112,10 +112,9 @@ namespace MetaHopper
                     s.Text, s.Font.FontFamily, (int)s.Font.Style, s.Font.SizeInPoints,
                     new System.Drawing.PointF(), new StringFormat());
                 // The path is laid out at the origin, and only the size of its bounds is used.
-                var b2 = path.GetBounds();
-                path.Dispose();
+                var textBounds = path.GetBounds();
 
-                var size = b2.Size;
+                var size = textBounds.Size;
 
                 var w = new Vector3d(s.B.X - s.A.X, s.B.Y - s.A.Y, 0);
                 var h = new Vector3d(s.D.X - s.A.X, s.D.Y - s.A.Y, 0);
