@@ -27,7 +27,14 @@ namespace MetaHopper
         public BottleneckNavigator()
         {
             components = new System.Collections.ObjectModel.ObservableCollection<BottleneckNavigatorItem>();
+            CreateWindow();
+        }
 
+        /// <summary>
+        /// Makes a fresh window bound to this navigator and its components.
+        /// </summary>
+        void CreateWindow()
+        {
             window = new BottleneckNavigatorWindow();
             window.DataContext = this;
 
@@ -60,9 +67,7 @@ namespace MetaHopper
             }
             catch
             {
-                window = new BottleneckNavigatorWindow();
-                window.DataContext = this;
-                BindingOperations.SetBinding(window.FindResource("SortedCollection") as CollectionViewSource, CollectionViewSource.SourceProperty, new System.Windows.Data.Binding { Source = components });
+                CreateWindow();
                 window.Show();
             }
             // Owned by the editor so it stays above it and minimises with it.
