@@ -64,7 +64,7 @@ namespace MetaHopper
             // panels are rewritten in a scheduled one, and only a rewrite re-solves.
             if (relative != path)
             {
-                OnPingDocument().ScheduleSolution(5, d =>
+                thisDoc.ScheduleSolution(5, d =>
                 {
                     if (replacePanelContents(relative))
                         ExpireSolution(false);
